@@ -16,7 +16,7 @@ namespace CTUtility;
 
 public partial class frmCTUtility : Form
 {
-    public struct ItemData
+    public class ItemData
     {
         public string testo;
 

@@ -417,6 +417,7 @@ namespace CTUtility
         {
             Globals.AggiornamentiPrecedenti = true;
             frmAggiornamento frmAggiornamento=new frmAggiornamento();
+            frmAggiornamento.ShowDialog();
         }
 
         private void supportoTecnicoToolStripMenuItem_Click(object sender, EventArgs e)

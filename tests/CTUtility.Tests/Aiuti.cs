@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+// The program keeps its state in static globals, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CTUtility.Tests
+{
+    /// <summary>
+    /// Answers the message boxes that the program shows (Mono's MessageBoxForm), from a WinForms
+    /// timer that ticks inside their modal loop, and keeps their texts.
+    /// </summary>
+    internal sealed class Risposte : IDisposable
+    {
+        public readonly List<string> Testi = new List<string>();
+        private readonly HashSet<Form> risposte = new HashSet<Form>();
+        private readonly Timer timer = new Timer { Interval = 50 };
+
+        public Risposte(Func<string, DialogResult> scelta = null)
+        {
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && !risposte.Contains(f)).ToList())
+                {
+                    string testo = Aiuti.Campo<string>(f, "msgbox_text");
+                    risposte.Add(f);
+                    Testi.Add(testo);
+                    f.DialogResult = scelta == null ? DialogResult.Yes : scelta(testo);
+                }
+            };
+            timer.Start();
+        }
+
+        public string Tutti => string.Join("\n", Testi);
+
+        public void Dispose()
+        {
+            timer.Dispose();
+        }
+    }
+
+    internal static class Aiuti
+    {
+        /// <summary>
+        /// A fresh LocalApplicationData (XDG_DATA_HOME under Mono) and log folder, so profiles and
+        /// databases of one test never meet another's.
+        /// </summary>
+        public static string NuovaCartella()
+        {
+            string cartella = Path.Combine(Path.GetTempPath(), "ctutility-test", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(cartella);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", cartella);
+            Globals.pathLog = cartella;
+            return cartella;
+        }
+
+        /// <summary>Fills Globals.Doctors from the stored profiles, as Program.Main does.</summary>
+        public static void CaricaProfessionisti()
+        {
+            for (int z = 0; z < 99; z++)
+            {
+                Globals.Doctors[z, 0] = Globals.Doctors[z, 1] = Globals.Doctors[z, 2] = "";
+            }
+            List<clsProfessionista> lstP = clsProfessionisti.Carica();
+            for (int x = 0; x < lstP.Count; x++)
+            {
+                Globals.Doctors[x, 0] = lstP[x].CodiceFiscale;
+                Globals.Doctors[x, 1] = lstP[x].NumeroLicenza;
+                Globals.Doctors[x, 2] = lstP[x].CodiceAttivazione;
+            }
+        }
+
+        public static T Campo<T>(object oggetto, string nome)
+        {
+            Type tipo = oggetto.GetType();
+            FieldInfo campo = null;
+            while (campo == null && tipo != null)
+            {
+                campo = tipo.GetField(nome, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                tipo = tipo.BaseType;
+            }
+            return (T)campo.GetValue(oggetto);
+        }
+
+        public static object Chiama(object oggetto, string nome, params object[] argomenti)
+        {
+            try
+            {
+                return oggetto.GetType().GetMethod(nome, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).Invoke(oggetto, argomenti);
+            }
+            catch (TargetInvocationException ex)
+            {
+                throw ex.InnerException;
+            }
+        }
+
+        /// <summary>Shows a form modally and runs azione on it once it is shown.</summary>
+        public static void Mostra(Form form, Action azione)
+        {
+            form.Shown += (s, e) => azione();
+            form.ShowDialog();
+        }
+
+        /// <summary>Runs a program of the solution (under mono where it isn't Windows) and waits for it.</summary>
+        public static Process Esegui(string programma, string argomenti)
+        {
+            bool windows = Environment.OSVersion.Platform == PlatformID.Win32NT;
+            ProcessStartInfo info = new ProcessStartInfo(windows ? programma : "mono", windows ? argomenti : "\"" + programma + "\" " + argomenti)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            Process processo = Process.Start(info);
+            processo.WaitForExit(60000);
+            return processo;
+        }
+    }
+}
