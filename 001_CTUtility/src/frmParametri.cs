@@ -122,7 +122,7 @@ namespace CTUtility
 
             for (int n = 0; n < cmb_ruolo.Items.Count; n++)
             {
-                if (((ItemData)cmb_ruolo.Items[n]).valore.Equals(myCurrentRow["par_ruolo"].ToString()))
+                if (((ItemData)cmb_ruolo.Items[n]).valore.Substring(0, 3).Equals(myCurrentRow["par_ruolo"].ToString()))
                 {
                     cmb_ruolo.SelectedIndex = n;
                     break;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.OleDb;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -58,6 +59,44 @@ namespace CTUtility.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", cartella);
             Globals.pathLog = cartella;
             return cartella;
+        }
+
+        /// <summary>
+        /// A profile started as Program.Main starts it once chosen: folders, the database copied
+        /// from the template (put where the install would have it) and brought up to date.
+        /// </summary>
+        public static void AvviaProfilo()
+        {
+            NuovaCartella();
+            Globals.CodiceFiscale = "RSSMRA85T10A562S";
+            Globals.NumeroLicenza = "12345";
+            Globals.CodiceAttivazione = "AAAAA-BBBBB-CCCCC-11111-11111";
+            string dati = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GalsaRix", "CTUtility", Globals.CodiceFiscale);
+            Directory.CreateDirectory(dati);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CTUtility.accdb"), Path.Combine(dati, "CTUtility.accdb"));
+            Statico("Program", "Crea_Folder_Principali");
+            Statico("clsAggiornaDatabase", "Aggiorna_Database");
+        }
+
+        /// <summary>Calls a static method of one of the program's internal classes.</summary>
+        public static object Statico(string classe, string metodo)
+        {
+            return typeof(Globals).Assembly.GetType("CTUtility." + classe).GetMethod(metodo, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).Invoke(null, null);
+        }
+
+        /// <summary>Runs SQL on the profile database, the program's way.</summary>
+        public static object Sql(string sql, params object[] valori)
+        {
+            using (OleDbConnection connessione = new OleDbConnection(Globals.strCON))
+            using (OleDbCommand comando = new OleDbCommand(sql, connessione))
+            {
+                foreach (object valore in valori)
+                {
+                    comando.Parameters.AddWithValue("?", valore);
+                }
+                connessione.Open();
+                return sql.StartsWith("SELECT") ? comando.ExecuteScalar() : comando.ExecuteNonQuery();
+            }
         }
 
         /// <summary>Fills Globals.Doctors from the stored profiles, as Program.Main does.</summary>
