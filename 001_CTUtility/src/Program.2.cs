@@ -196,7 +196,7 @@ namespace CTUtility
         public static bool AggiornamentiPrecedenti = false;
         public static bool DatabaseDriverMissed = false;
 
-        public static string URL = @"https://ext.processotelematico.giustizia.it/pda/pycons/####/@@@@";
+        public static string URL = System.Configuration.ConfigurationManager.AppSettings["UrlServizi"] ?? @"https://ext.processotelematico.giustizia.it/pda/pycons/####/@@@@";
         public static string urlFolder = "";
         public static string Sigla = "";
         public static string CodiceFiscale = "";

@@ -99,7 +99,7 @@ public class frmInizializzazione : Form
         }
         else
         {
-            url_richiesta = "http://releaser.example/ssreleaser.aspx?data=";
+            url_richiesta = System.Configuration.ConfigurationManager.AppSettings["UrlLicenze"] ?? "http://releaser.example/ssreleaser.aspx?data=";
         }
         risposta = Web_Request(url_richiesta + parametri);
         if (!string.IsNullOrEmpty(risposta))

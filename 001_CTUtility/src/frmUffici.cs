@@ -567,7 +567,7 @@ namespace CTUtility
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
             String response = "";
-            String url = "https://ext.processotelematico.giustizia.it/servizi/CatalogoServizi";
+            String url = System.Configuration.ConfigurationManager.AppSettings["UrlCatalogoServizi"] ?? "https://ext.processotelematico.giustizia.it/servizi/CatalogoServizi";
 
             HttpWebRequest request = CreateWebRequest(url);
 

@@ -78,6 +78,29 @@ namespace CTUtility.Tests
             Statico("clsAggiornaDatabase", "Aggiorna_Database");
         }
 
+        private static bool serverAvviato;
+
+        /// <summary>
+        /// Starts, once, the stand-in servers at the address that the tests' App.config names, and
+        /// resets their data folder to the stand-in's own data; a test may then change it.
+        /// </summary>
+        public static string AvviaServer()
+        {
+            string dati = Path.Combine(Path.GetTempPath(), "ctutility-test", "server");
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "dati"), "*", SearchOption.AllDirectories))
+            {
+                string copia = Path.Combine(dati, file.Substring(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "dati").Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(copia));
+                File.Copy(file, copia, true);
+            }
+            if (!serverAvviato)
+            {
+                Server.Programma.Avvia("http://127.0.0.1:18765/", dati);
+                serverAvviato = true;
+            }
+            return dati;
+        }
+
         /// <summary>Calls a static method of one of the program's internal classes.</summary>
         public static object Statico(string classe, string metodo)
         {
