@@ -850,7 +850,7 @@ namespace CTUtility
                 // file name.
                 filep7m = infopathbuff.Substring(0, infopathbuff.Length - 4);
                 
-                filep7m = Globals.pathTemp + "\\" + filep7m.Substring(filep7m.LastIndexOf("\\") + 1);
+                filep7m = Globals.pathTemp + "\\" + filep7m.Substring(filep7m.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
 
                 File.WriteAllBytes(filep7m, signedBytes.ContentInfo.Content);
 

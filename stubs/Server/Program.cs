@@ -1,6 +1,7 @@
 // Stand-ins, on 127.0.0.1, for the servers that CTUtility calls and that can't be reached from
 // here: the maker's licence server (Licenze.cs) and update server (Aggiornamenti.cs), and the
-// Ministry of Justice's office catalogue (Catalogo.cs). Their answers come from the data folder.
+// Ministry of Justice's office catalogue (Catalogo.cs) and case services (Servizi.cs). Their
+// answers come from the data folder.
 using System;
 using System.IO;
 using System.Net;
@@ -21,7 +22,7 @@ namespace Server
             Thread.Sleep(Timeout.Infinite);
         }
 
-        /// <summary>Starts listening at indirizzo and answers each request on a background thread.</summary>
+        /// <summary>Starts listening at indirizzo and answers each request on a thread of its own.</summary>
         public static HttpListener Avvia(string indirizzo, string cartellaDati)
         {
             HttpListener ascolto = new HttpListener();
@@ -40,7 +41,7 @@ namespace Server
                     {
                         return;
                     }
-                    Servi(contesto, cartellaDati);
+                    ThreadPool.QueueUserWorkItem(stato => Servi(contesto, cartellaDati));
                 }
             });
             thread.IsBackground = true;
@@ -69,6 +70,10 @@ namespace Server
                 else if (percorso.EndsWith("/servizi/catalogoservizi"))
                 {
                     Catalogo.Rispondi(contesto, richiesta, cartellaDati);
+                }
+                else if (percorso.Contains("/pda/pycons/"))
+                {
+                    Servizi.Rispondi(contesto, richiesta, cartellaDati);
                 }
                 else
                 {

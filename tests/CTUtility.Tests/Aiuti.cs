@@ -27,10 +27,16 @@ namespace CTUtility.Tests
         {
             timer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && !risposte.Contains(f)).ToList())
+                // Other dialogs of Windows Forms itself (the folder browser) are cancelled.
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Assembly == typeof(Form).Assembly && !risposte.Contains(f)).ToList())
                 {
-                    string testo = Aiuti.Campo<string>(f, "msgbox_text");
                     risposte.Add(f);
+                    if (f.GetType().Name != "MessageBoxForm")
+                    {
+                        f.DialogResult = DialogResult.Cancel;
+                        continue;
+                    }
+                    string testo = Aiuti.Campo<string>(f, "msgbox_text");
                     Testi.Add(testo);
                     f.DialogResult = scelta == null ? DialogResult.Yes : scelta(testo);
                 }
@@ -167,6 +173,16 @@ namespace CTUtility.Tests
         {
             form.Shown += (s, e) => azione();
             form.ShowDialog();
+        }
+
+        /// <summary>Lets the form's message loop run until condizione holds, for ten seconds at most.</summary>
+        public static void Attendi(Func<bool> condizione)
+        {
+            for (int i = 0; i < 200 && !condizione(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
         }
 
         /// <summary>Runs a program of the solution (under mono where it isn't Windows) and waits for it.</summary>

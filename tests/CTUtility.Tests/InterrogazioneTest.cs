@@ -1,0 +1,173 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace CTUtility.Tests
+{
+    public class InterrogazioneTest : IDisposable
+    {
+        private const string Fascicolo = "00001234/2023";
+        private readonly frmCTUtility frm;
+        private readonly string dati;
+        private readonly string cartellaFascicolo;
+
+        public InterrogazioneTest()
+        {
+            Aiuti.AvviaProfilo();
+            dati = Path.Combine(Aiuti.AvviaServer(), "fascicoli", "file");
+            Aiuti.Sql("INSERT INTO uffici (uff_id, uff_cod_ufficio, uff_des_ufficio, uff_distretto, uff_localita, uff_pec, uff_sigla_tribunale, uff_data_inserimento, uff_preferito) VALUES (1, '0100010100', 'TRIBUNALE ORDINARIO DI ANCONA', 'ANCONA', 'ANCONA', 'tribunale.ancona@giustiziacert.example', '0001', '20260101', True)");
+            cartellaFascicolo = Path.Combine(Globals.pathData, "0100010100", "CONS-SICC-BE", "202300001234");
+            frm = new frmCTUtility();
+            frm.Show();
+            Aiuti.Campo<ComboBox>(frm, "cmb_ufficio").SelectedIndex = 0;
+            Aiuti.Campo<ComboBox>(frm, "cmb_anno").SelectedIndex = 0;
+        }
+
+        public void Dispose()
+        {
+            frm.Dispose();
+        }
+
+        private void Ricerca()
+        {
+            using (Risposte risposte = new Risposte())
+            {
+                Aiuti.Campo<Button>(frm, "btn_ricerca").PerformClick();
+                // With coloured roles and cases already listed the question comes after the colouring.
+                Aiuti.Attendi(() => risposte.Tutti.Contains("nuovi fascicoli"));
+            }
+        }
+
+        private void Clicca(string nome, Func<string, DialogResult> scelta = null)
+        {
+            using (new Risposte(scelta))
+            {
+                Aiuti.Campo<ToolStripMenuItem>(frm, nome).PerformClick();
+            }
+        }
+
+        /// <summary>Selects a listed case, as its click and its menu do.</summary>
+        private void Seleziona(string fascicolo)
+        {
+            DataGridView fascicoli = Aiuti.Campo<DataGridView>(frm, "dvgFascicoli");
+            DataGridViewCell cella = fascicoli.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == fascicolo).Cells[1];
+            fascicoli.CurrentCell = cella;
+            Aiuti.Chiama(frm, "dvgFascicoli_CellClick", fascicoli, new DataGridViewCellEventArgs(1, cella.RowIndex));
+            typeof(frmCTUtility).GetField("FascicoloDaTrattare", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(frm, fascicolo);
+        }
+
+        private void ScaricaTutto(string fascicolo)
+        {
+            Ricerca();
+            DataGridView fascicoli = Aiuti.Campo<DataGridView>(frm, "dvgFascicoli");
+            fascicoli.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == fascicolo).Cells[0].Value = true;
+            using (new Risposte())
+            {
+                Aiuti.Campo<Button>(frm, "btn_scarica").PerformClick();
+            }
+            Seleziona(fascicolo);
+        }
+
+        [Fact]
+        public void AggiornamentoElencoFascicoliSalvaFascicoliPartiETestateSenzaDoppioni()
+        {
+            Ricerca();
+
+            Assert.Equal(3, Aiuti.Campo<DataGridView>(frm, "dvgFascicoli").Rows.Count);
+            Assert.Equal(3, Aiuti.Sql("SELECT COUNT(*) FROM archivio WHERE arc_nodo_livello = '0'"));
+            Assert.Equal(8, Aiuti.Sql("SELECT COUNT(*) FROM parti"));
+            Assert.Equal(3, Aiuti.Sql("SELECT COUNT(*) FROM parti WHERE par_tipo_record = 'A'"));
+            Assert.Equal("SECONDA SEZIONE CIVILE", Aiuti.Sql("SELECT tes_sezione_descrizione FROM testate WHERE tes_rg_numero = '00001234'"));
+            Assert.Equal("19700305", Aiuti.Sql("SELECT par_data_nascita FROM parti WHERE par_cognome = 'ESPOSITO'"));
+
+            Ricerca();
+
+            Assert.Equal(3, Aiuti.Sql("SELECT COUNT(*) FROM archivio WHERE arc_nodo_livello = '0'"));
+            Assert.Equal(8, Aiuti.Sql("SELECT COUNT(*) FROM parti"));
+            Assert.Equal(3, Aiuti.Sql("SELECT COUNT(*) FROM testate"));
+        }
+
+        [Fact]
+        public void ElencoDocumentiConMasterDettaglioInArchivio()
+        {
+            Ricerca();
+            Seleziona(Fascicolo);
+
+            Clicca("toolStripMenuItem1");
+
+            Assert.Equal("ATTO DI CITAZIONE", Aiuti.Sql("SELECT arc_tipo FROM archivio WHERE arc_nodo_livello = '1' AND arc_nodo_nome_file = 'AttoDiCitazione.pdf.p7m'"));
+            Assert.Equal("20230214", Aiuti.Sql("SELECT arc_data_deposito FROM archivio WHERE arc_nodo_chiave = '1000001'"));
+            Assert.Equal(2, Aiuti.Sql("SELECT COUNT(*) FROM archivio WHERE arc_nodo_livello = '1'"));
+            // DatiAtto.xml.p7m is not an attachment.
+            Assert.Equal(2, Aiuti.Sql("SELECT COUNT(*) FROM archivio WHERE arc_nodo_livello = '2' AND arc_nodo_padre = '1000001'"));
+            Assert.Equal("CONTRATTI E OBBLIGAZIONI", Aiuti.Sql("SELECT tes_materia_descrizione FROM testate WHERE tes_rg_numero = '00001234'"));
+            Assert.Equal(5, Aiuti.Campo<DataGridView>(frm, "dgvDocumenti").Rows.Count);
+        }
+
+        [Fact]
+        public void ScaricaFascicoliSelezionatiScriveIFileNellaCartellaDelFascicolo()
+        {
+            ScaricaTutto(Fascicolo);
+
+            Assert.Equal(File.ReadAllBytes(Path.Combine(dati, "atto.pdf.p7m")), File.ReadAllBytes(Path.Combine(cartellaFascicolo, "1000001")));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(dati, "procura.pdf")), File.ReadAllBytes(Path.Combine(cartellaFascicolo, "1000001.Allegati", "1000002")));
+            Assert.Equal(File.ReadAllText(Path.Combine(dati, "nota.txt")).Trim(), File.ReadAllText(Path.Combine(cartellaFascicolo, "1000001.Allegati", "1000003")));
+            Assert.True(File.Exists(Path.Combine(cartellaFascicolo, "1000011")));
+        }
+
+        [Fact]
+        public void ContenutoDiUnP7mAnnidatoSenzaBuste()
+        {
+            ScaricaTutto("00000567/2022");
+            string copia = Path.Combine(Globals.pathTemp, "Open", "1000021", "Ricorso.pdf.p7m.p7m");
+            Directory.CreateDirectory(Path.GetDirectoryName(copia));
+            File.Copy(Path.Combine(Globals.pathData, "0100010100", "CONS-SICC-BE", "202200000567", "1000021"), copia);
+
+            string contenuto = frm.RimuoviBusta(Globals.pathTemp + "\\Open\\1000021\\Ricorso.pdf.p7m.p7m");
+
+            Assert.EndsWith("Ricorso.pdf", contenuto);
+            Assert.StartsWith("%PDF", File.ReadAllText(contenuto));
+        }
+
+        [Theory]
+        [InlineData("conFileP7MToolStripMenuItem", "AttoDiCitazione.pdf.p7m", "atto.pdf.p7m")]
+        [InlineData("conFilePDFToolStripMenuItem", "AttoDiCitazione.pdf", null)]
+        public void EsportazioneConINomiOriginali(string voce, string nome, string originale)
+        {
+            ScaricaTutto(Fascicolo);
+            string destinazione = Path.Combine(Globals.pathLog, "Esportazione");
+            Directory.CreateDirectory(destinazione);
+            Aiuti.Campo<FolderBrowserDialog>(frm, "folderBrowserDialog1").SelectedPath = destinazione;
+
+            Clicca(voce, testo => DialogResult.OK);
+
+            string esportato = Path.Combine(destinazione, "202300001234");
+            Assert.True(File.Exists(Path.Combine(esportato, "Verbale di udienza.pdf")));
+            Assert.True(File.Exists(Path.Combine(esportato, nome + ".Allegati", "Procura alle liti.pdf")));
+            Assert.True(File.Exists(Path.Combine(esportato, nome + ".Allegati", "Nota di iscrizione.txt")));
+            byte[] atto = File.ReadAllBytes(Path.Combine(esportato, nome));
+            if (originale != null)
+            {
+                Assert.Equal(File.ReadAllBytes(Path.Combine(dati, originale)), atto);
+            }
+            else
+            {
+                Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(atto));
+            }
+        }
+
+        [Fact]
+        public void FascicoloEliminatoDallArchivioEDalDisco()
+        {
+            ScaricaTutto(Fascicolo);
+
+            Clicca("eliminaInteroFascicoloToolStripMenuItem");
+
+            Assert.Equal(0, Aiuti.Sql("SELECT COUNT(*) FROM archivio WHERE arc_rg_numero = '00001234'"));
+            Assert.Equal(2, Aiuti.Sql("SELECT COUNT(*) FROM archivio WHERE arc_nodo_livello = '0'"));
+            Assert.False(Directory.Exists(cartellaFascicolo));
+        }
+    }
+}
