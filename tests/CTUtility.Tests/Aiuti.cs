@@ -60,6 +60,10 @@ namespace CTUtility.Tests
         /// </summary>
         public static string NuovaCartella()
         {
+            // Under Mono a request that the UI thread awaits with a plain WaitOne (frmUffici) can
+            // wait for its own continuation, posted to the WinForms synchronization context of
+            // that blocked thread, until it times out: the tests run without that context.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             string cartella = Path.Combine(Path.GetTempPath(), "ctutility-test", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(cartella);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", cartella);
