@@ -159,6 +159,21 @@ namespace CTUtility.Tests
         }
 
         [Fact]
+        public void ReportDelFascicoloUnaPaginaPerSezione()
+        {
+            ScaricaTutto(Fascicolo);
+            string report = Path.Combine(Globals.pathLog, "Fascicolo 00001234-2023.pdf");
+
+            // What Report does once its save dialog names the file.
+            object reportFascicolo = Activator.CreateInstance(typeof(Globals).Assembly.GetType("CTUtility.clsReportFascicolo"), true);
+            Aiuti.Chiama(reportFascicolo, "Genera", report, Fascicolo, Aiuti.Campo<DataGridView>(frm, "dvgTestata"), Aiuti.Campo<DataGridView>(frm, "dvgParti"), Aiuti.Campo<DataGridView>(frm, "dgvDocumenti"));
+
+            Assert.True(Aiuti.Campo<DataGridView>(frm, "dvgParti").Rows.Count > 0);
+            Assert.Equal(3, PdfSharp.Pdf.IO.PdfReader.Open(report, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import).PageCount);
+            Assert.Contains("Liberation#20Sans", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(report)));
+        }
+
+        [Fact]
         public void FascicoloEliminatoDallArchivioEDalDisco()
         {
             ScaricaTutto(Fascicolo);
