@@ -740,7 +740,7 @@ namespace CTUtility {
             File2DownLiv = livello.ToString();
             // For an attachment this keeps the name of the "<parent key>.Allegati" folder followed
             // by a backslash.
-            File2DownFth = (livello == 2) ? Convert.ToString(dgvDocumenti.Rows[e.RowIndex].Cells["Padre"].Value) + ".Allegati\\" : "";
+            File2DownFth = (livello == 2) ? Path.GetFileName(Path.GetDirectoryName(percorsoSessione)) + "\\" : "";
 
             Point puntoDocumento = dgvDocumenti.PointToClient(Cursor.Position);
 

@@ -107,6 +107,22 @@ namespace CTUtility.Tests
         }
 
         [Fact]
+        public void ScaricaFileDiUnAllegatoNellaCartellaDelSuoDocumento()
+        {
+            Ricerca();
+            Seleziona(Fascicolo);
+            Clicca("toolStripMenuItem1");
+            DataGridView documenti = Aiuti.Campo<DataGridView>(frm, "dgvDocumenti");
+            int riga = documenti.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Chiave"].Value == "1000002").Index;
+
+            Aiuti.Chiama(frm, "dgvDocumenti_CellMouseClick", documenti, new DataGridViewCellMouseEventArgs(4, riga, 0, 0, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0)));
+            Aiuti.Campo<ContextMenuStrip>(frm, "contextMenuStrip2").Close();
+            Clicca("scaricaFileToolStripMenuItem");
+
+            Assert.Equal(File.ReadAllBytes(Path.Combine(dati, "procura.pdf")), File.ReadAllBytes(Path.Combine(cartellaFascicolo, "1000001.Allegati", "1000002")));
+        }
+
+        [Fact]
         public void ScaricaFascicoliSelezionatiScriveIFileNellaCartellaDelFascicolo()
         {
             ScaricaTutto(Fascicolo);
