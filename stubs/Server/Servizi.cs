@@ -59,7 +59,7 @@ namespace Server
         {
             if (folder != (registro == "CONS-SIGP-BE" ? "JPW_SIGP" : "JPW_SICID"))
             {
-                return Fault("Registro " + registro + " non servito da " + folder);
+                return Programma.Fault("Registro " + registro + " non servito da " + folder);
             }
             List<Dictionary<string, string>> fascicoli = Tabella(cartella, "fascicoli.txt").Where(f => f["ufficio"] == ufficio && f["registro"] == registro
                 && f["utenti"].Split(',').Contains(utente + ":" + ruolo) && (anno == "" || f["anno"] == anno)).ToList();
@@ -97,7 +97,7 @@ namespace Server
             Dictionary<string, string> master = documenti.FirstOrDefault(d => d["idDoc"] == idDoc && d["ufficio"] == ufficio && d["padre"] == "");
             if (master == null)
             {
-                return Fault("Documento " + idDoc + " inesistente");
+                return Programma.Fault("Documento " + idDoc + " inesistente");
             }
             Dictionary<string, string> f = Tabella(cartella, "fascicoli.txt").First(x => Stesso(master, x));
             List<Dictionary<string, string>> parti = Tabella(cartella, "parti.txt").Where(p => Stesso(p, f)).ToList();
@@ -204,11 +204,6 @@ namespace Server
             return "urn:" + registro;
         }
 
-        private static XElement Fault(string motivo)
-        {
-            return Programma.Fault(motivo);
-        }
-
         private static void Scrivi(HttpListenerContext contesto, XElement corpo)
         {
             Programma.Scrivi(contesto, corpo.Name.LocalName == "Fault" ? 500 : 200, Programma.Soap(corpo), "text/xml; charset=utf-8");
@@ -216,7 +211,7 @@ namespace Server
 
         private static void Errore(HttpListenerContext contesto, string motivo)
         {
-            Scrivi(contesto, Fault(motivo));
+            Scrivi(contesto, Programma.Fault(motivo));
         }
     }
 }
