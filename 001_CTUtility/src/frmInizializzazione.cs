@@ -149,7 +149,7 @@ public class frmInizializzazione : Form
 
     private void linkLabel_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-        System.Diagnostics.Process.Start("https://" + linkLabel.Text);
+        Process.Start("https://" + linkLabel.Text);
     }
 
     protected override void Dispose(bool disposing)

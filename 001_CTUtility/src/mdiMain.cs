@@ -418,6 +418,8 @@ namespace CTUtility
             Globals.AggiornamentiPrecedenti = true;
             frmAggiornamento frmAggiornamento=new frmAggiornamento();
             frmAggiornamento.ShowDialog();
+            if (Globals.ChiudiProgrammaPerAggiornamento)
+                uscitaToolStripMenuItem_Click(sender, e);
         }
 
         private void supportoTecnicoToolStripMenuItem_Click(object sender, EventArgs e)

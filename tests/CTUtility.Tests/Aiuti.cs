@@ -111,6 +111,21 @@ namespace CTUtility.Tests
             return dati;
         }
 
+        /// <summary>
+        /// Puts first on PATH an xdg-open that only writes its arguments, one a line, to the file
+        /// whose path it returns; the file appears once the program has handed something over.
+        /// </summary>
+        public static string RegistraXdgOpen()
+        {
+            string cartella = Path.Combine(Path.GetTempPath(), "ctutility-test", Guid.NewGuid().ToString("N"));
+            string registro = Path.Combine(cartella, "argomenti.txt");
+            Directory.CreateDirectory(cartella);
+            File.WriteAllText(Path.Combine(cartella, "xdg-open"), "#!/bin/sh\nprintf '%s\\n' \"$@\" > \"$0.tmp\" && mv \"$0.tmp\" \"" + registro + "\"\n");
+            Process.Start("chmod", "+x \"" + Path.Combine(cartella, "xdg-open") + "\"").WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", cartella + ":" + Environment.GetEnvironmentVariable("PATH"));
+            return registro;
+        }
+
         /// <summary>Calls a static method of one of the program's internal classes.</summary>
         public static object Statico(string classe, string metodo)
         {

@@ -58,6 +58,15 @@ namespace CTUtility.Tests
             typeof(frmCTUtility).GetField("FascicoloDaTrattare", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(frm, fascicolo);
         }
 
+        /// <summary>Right-clicks a listed document, as its menu's items then find it.</summary>
+        private void MenuDocumento(string chiave)
+        {
+            DataGridView documenti = Aiuti.Campo<DataGridView>(frm, "dgvDocumenti");
+            int riga = documenti.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Chiave"].Value == chiave).Index;
+            Aiuti.Chiama(frm, "dgvDocumenti_CellMouseClick", documenti, new DataGridViewCellMouseEventArgs(4, riga, 0, 0, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0)));
+            Aiuti.Campo<ContextMenuStrip>(frm, "contextMenuStrip2").Close();
+        }
+
         private void ScaricaTutto(string fascicolo)
         {
             Ricerca();
@@ -112,11 +121,8 @@ namespace CTUtility.Tests
             Ricerca();
             Seleziona(Fascicolo);
             Clicca("toolStripMenuItem1");
-            DataGridView documenti = Aiuti.Campo<DataGridView>(frm, "dgvDocumenti");
-            int riga = documenti.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Chiave"].Value == "1000002").Index;
 
-            Aiuti.Chiama(frm, "dgvDocumenti_CellMouseClick", documenti, new DataGridViewCellMouseEventArgs(4, riga, 0, 0, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0)));
-            Aiuti.Campo<ContextMenuStrip>(frm, "contextMenuStrip2").Close();
+            MenuDocumento("1000002");
             Clicca("scaricaFileToolStripMenuItem");
 
             Assert.Equal(File.ReadAllBytes(Path.Combine(dati, "procura.pdf")), File.ReadAllBytes(Path.Combine(cartellaFascicolo, "1000001.Allegati", "1000002")));
@@ -131,6 +137,22 @@ namespace CTUtility.Tests
             Assert.Equal(File.ReadAllBytes(Path.Combine(dati, "procura.pdf")), File.ReadAllBytes(Path.Combine(cartellaFascicolo, "1000001.Allegati", "1000002")));
             Assert.Equal(File.ReadAllText(Path.Combine(dati, "nota.txt")).Trim(), File.ReadAllText(Path.Combine(cartellaFascicolo, "1000001.Allegati", "1000003")));
             Assert.True(File.Exists(Path.Combine(cartellaFascicolo, "1000011")));
+        }
+
+        [Fact]
+        public void ApriFileContenutoPassaAlDesktopIlContenutoDellaBusta()
+        {
+            ScaricaTutto(Fascicolo);
+            string aperti = Aiuti.RegistraXdgOpen();
+
+            MenuDocumento("1000001");
+            Clicca("apriFileContenutoToolStripMenuItem");
+            Aiuti.Attendi(() => File.Exists(aperti));
+
+            string contenuto = Assert.Single(File.ReadAllLines(aperti));
+            System.Text.Encoding latino = System.Text.Encoding.GetEncoding("ISO-8859-1");
+            Assert.StartsWith("%PDF", File.ReadAllText(contenuto));
+            Assert.Contains(latino.GetString(File.ReadAllBytes(contenuto)), latino.GetString(File.ReadAllBytes(Path.Combine(dati, "atto.pdf.p7m"))));
         }
 
         [Fact]
