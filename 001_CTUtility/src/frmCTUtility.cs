@@ -368,7 +368,7 @@ namespace CTUtility
 
             var Message = "Si desidera connettersi per scaricare eventuali nuovi fascicoli ed aggiornare quelli esistenti ?";
 
-            if (MessageBox.Show(Message, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            if (!chk_fascicoli || MessageBox.Show(Message, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 Application.UseWaitCursor = true;
                 Cursor.Current = Cursors.WaitCursor;
@@ -417,7 +417,7 @@ namespace CTUtility
 
             var Message = "Si desidera connettersi per scaricare eventuali nuovi documenti ed aggiornare quelli esistenti nei fascicoli selezionati ?";
 
-            if (MessageBox.Show(Message, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            if (chk_documenti && MessageBox.Show(Message, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
             {
                 return;
             }

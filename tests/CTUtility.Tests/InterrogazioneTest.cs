@@ -140,6 +140,26 @@ namespace CTUtility.Tests
         }
 
         [Fact]
+        public void SenzaRichiestaDiConfermaRicercaEScaricaNonChiedonoNulla()
+        {
+            Aiuti.Sql("UPDATE parametri SET par_ric_fascicoli = False, par_ric_documenti = False, par_ric_allegati = False WHERE par_id = 1");
+            Aiuti.Chiama(frm, "Carica_Parametri");
+            DataGridView fascicoli = Aiuti.Campo<DataGridView>(frm, "dvgFascicoli");
+            using (Risposte risposte = new Risposte())
+            {
+                Aiuti.Campo<Button>(frm, "btn_ricerca").PerformClick();
+                Aiuti.Attendi(() => fascicoli.Rows.Count == 3);
+                fascicoli.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == Fascicolo).Cells[0].Value = true;
+                Aiuti.Campo<Button>(frm, "btn_scarica").PerformClick();
+
+                // Only the warnings that no smart card is here: no question.
+                Assert.DoesNotContain(risposte.Testi, testo => testo.EndsWith("?"));
+            }
+            Assert.Equal(3, fascicoli.Rows.Count);
+            Assert.True(File.Exists(Path.Combine(cartellaFascicolo, "1000001.Allegati", "1000002")));
+        }
+
+        [Fact]
         public void ApriFileContenutoPassaAlDesktopIlContenutoDellaBusta()
         {
             ScaricaTutto(Fascicolo);
