@@ -236,8 +236,8 @@ namespace CTUtility
             }
 
             strSQL += " ,par_folder_backup = ? WHERE par_id = 1";
-            // Each combo must have a selection here, because unboxing a null SelectedItem throws.
-            string valoreUfficio = ((ItemData)cmb_ufficio.SelectedItem).valore;
+            // With no favourite office there is no selection, and the empty code is stored.
+            string valoreUfficio = cmb_ufficio.SelectedItem == null ? "" : ((ItemData)cmb_ufficio.SelectedItem).valore;
             string valoreRegistro = ((ItemData)cmb_registro.SelectedItem).valore;
             string valoreRuolo = ((ItemData)cmb_ruolo.SelectedItem).valore.Substring(0, 3);
             OleDbConnection myCon = new OleDbConnection(Globals.strCON);
@@ -651,8 +651,7 @@ namespace CTUtility
 
         private void btn_uscita_Click(object sender, EventArgs e)
         {
-            // Settings are saved before closing. If the save throws, the flag is never set and the
-            // form stays open.
+            // Settings are saved before closing.
             Salva_Parametri();
             UserClosing = true;
             this.Close();

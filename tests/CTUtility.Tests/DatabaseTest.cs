@@ -87,5 +87,20 @@ namespace CTUtility.Tests
                 Assert.Equal("12345", Aiuti.Campo<string>(interrogazione, "CodicePIN"));
             }
         }
+
+        [Fact]
+        public void UscitaSenzaUfficioPreferitoSalvaIParametri()
+        {
+            frmParametri parametri = new frmParametri();
+            Aiuti.Mostra(parametri, () =>
+            {
+                Aiuti.Campo<CheckBox>(parametri, "chk_fascicoli").Checked = false;
+                Aiuti.Campo<Button>(parametri, "btn_uscita").PerformClick();
+            });
+
+            Assert.False(parametri.Visible);
+            Assert.False(Convert.ToBoolean(Aiuti.Sql("SELECT par_ric_fascicoli FROM parametri WHERE par_id = 1")));
+            Assert.Equal("", Aiuti.Sql("SELECT par_ufficio FROM parametri WHERE par_id = 1"));
+        }
     }
 }
