@@ -25,15 +25,18 @@ internal class Program {
                         p.StartInfo.RedirectStandardOutput = true;
                         p.StartInfo.RedirectStandardError = true;
                         _ = p.Start();
-                        // Standard output is read to its end before standard error. Each read
-                        // returns only when the program closes that stream.
+                        // Standard error is read alongside standard output, so a program that fills
+                        // either stream doesn't wait on the other. Each read returns only when the
+                        // program closes that stream.
+                        var errore = p.StandardError.ReadToEndAsync();
                         Scrivi_Log("StandardOutput : Launcer.exe", p.StandardOutput.ReadToEnd(), "Main");
-                        Scrivi_Log("StandardError : Launcer.exe", p.StandardError.ReadToEnd(), "Main");
+                        Scrivi_Log("StandardError : Launcer.exe", errore.Result, "Main");
                     }
                     catch (Exception e) {
                         // A launch failure is logged with its HResult and message, followed by the
-                        // program name that failed.
+                        // program name that failed; exit code 1 tells the calling batch job.
                         Scrivi_Log($"{e.HResult} {e.Message}", args[0], "Main");
+                        Environment.Exit(1);
                     }
                 }
                 break;
@@ -50,11 +53,13 @@ internal class Program {
                         p.StartInfo.RedirectStandardOutput = true;
                         p.StartInfo.RedirectStandardError = true;
                         _ = p.Start();
+                        var errore = p.StandardError.ReadToEndAsync();
                         Scrivi_Log("StandardOutput : Launcer.exe", p.StandardOutput.ReadToEnd(), "Main");
-                        Scrivi_Log("StandardError : Launcer.exe", p.StandardError.ReadToEnd(), "Main");
+                        Scrivi_Log("StandardError : Launcer.exe", errore.Result, "Main");
                     }
                     catch (Exception e) {
                         Scrivi_Log($"{e.HResult} {e.Message}", $"{args[0]} {args[1]}", "Main");
+                        Environment.Exit(1);
                     }
                 }
                 break;

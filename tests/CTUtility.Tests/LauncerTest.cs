@@ -36,12 +36,24 @@ namespace CTUtility.Tests
         }
 
         [Fact]
+        public void ProgrammaCheRiempieLoStandardErrorNonBloccaIlLauncer()
+        {
+            File.Delete(log);
+
+            Process processo = Aiuti.Esegui(launcer, "/bin/sh \"-c 'yes errore | head -c 1000000 >&2; echo fatto'\"");
+
+            Assert.True(processo.HasExited);
+            Assert.Contains("StandardOutput : Launcer.exe\nfatto", File.ReadAllText(log).Replace("\r", ""));
+        }
+
+        [Fact]
         public void LancioFallitoRegistratoConHResultEMessaggio()
         {
             File.Delete(log);
 
-            Aiuti.Esegui(launcer, "/cartella/inesistente/programma");
+            Process processo = Aiuti.Esegui(launcer, "/cartella/inesistente/programma");
 
+            Assert.Equal(1, processo.ExitCode);
             string testo = File.ReadAllText(log);
             Assert.Matches(@"-\d+ .+\n/cartella/inesistente/programma\nMain", testo.Replace("\r", ""));
         }
