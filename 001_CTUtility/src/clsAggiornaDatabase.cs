@@ -68,9 +68,9 @@ namespace CTUtility
             {
                 if (vrs_tabella < vrs_dll)
                 {
-                    // The versione table is created and seeded with its single row only when the
-                    // product version itself is 1000.
-                    if (vrs_dll == 1000)
+                    // The versione table is created and seeded with its single row when it could
+                    // not be read, which Preleva_Versione_Database gives as 1000.
+                    if (vrs_tabella == 1000)
                     {
                         Tabella_Inserisci("versione");
                         Campo_Inserisci("versione", "vrs_versione", Convert.ToInt32(TipoCampo.adVarChar), 20, 0);

@@ -135,7 +135,7 @@ namespace CTUtility
             Prova += "</soap-env:Header>";
             Prova += "<soap-env:Body>";
             Prova += "<m:estraiMasterDetailAtto xmlns:m=\"urn:BEAFascicoloInformatico-distr\">";
-            Prova += "<value name=\"idUtenteCorrente\" type=\"string\">" + IdDocMaster + "</value>";
+            Prova += "<value name=\"idUtenteCorrente\" type=\"string\">" + Globals.CodiceFiscale + "</value>";
             Prova += "<value name=\"idDoc\" type=\"string\">" + IdDocMaster + "</value>";
             Prova += "<value name=\"ruoloApplicativo\" type=\"string\">" + Globals.Ruolo + "</value>";
             Prova += "<value name=\"registro\" type=\"string\">" + Globals.urlFolder + "</value>";

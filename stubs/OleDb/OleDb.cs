@@ -154,7 +154,8 @@ public sealed class OleDbCommand : IDisposable
 
     /// <summary>
     /// Access SQL to SQLite: each "?" outside a string literal becomes @pN bound to the N-th
-    /// parameter, and a leading SELECT TOP n a trailing LIMIT n.
+    /// parameter, a leading SELECT TOP n a trailing LIMIT n, and a CREATE TABLE with no columns,
+    /// which SQLite refuses, gets SQLite's own rowid as its one column.
     /// </summary>
     private SqliteCommand Prepara()
     {
@@ -185,6 +186,10 @@ public sealed class OleDbCommand : IDisposable
         if (top.Success)
         {
             testo = "SELECT " + testo.Substring(top.Length) + " LIMIT " + top.Groups[1].Value;
+        }
+        if (Regex.IsMatch(testo, @"^\s*CREATE\s+TABLE\s+\[[^\]]+\]\s*$", RegexOptions.IgnoreCase))
+        {
+            testo += " (rowid INTEGER PRIMARY KEY)";
         }
         comando.CommandText = testo;
         return comando;

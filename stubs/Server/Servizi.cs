@@ -43,7 +43,7 @@ namespace Server
                     Scrivi(contesto, DocumentiFascicolo(cartella, ufficio, registro, Valore(operazione, "anno"), Valore(operazione, "numero")));
                     break;
                 case "estraiMasterDetailAtto":
-                    Scrivi(contesto, MasterDettaglio(cartella, ufficio, Valore(operazione, "idDoc")));
+                    Scrivi(contesto, MasterDettaglio(cartella, ufficio, ruolo, Valore(operazione, "idUtenteCorrente"), Valore(operazione, "idDoc")));
                     break;
                 case "downloadDocumento":
                     Scarica(contesto, cartella, ufficio, Valore(operazione, "idDoc"));
@@ -90,8 +90,11 @@ namespace Server
                 documenti.Select(d => new XElement("row", new XAttribute("class", "InfoDocumento"), Proprieta("IDDOCUMENTO", d["idDoc"]), Proprieta("NOMEFILE", d["nomeFileOriginale"])))));
         }
 
-        /// <summary>A main document with its case's data (datiSGR) and its secondary documents.</summary>
-        private static XElement MasterDettaglio(string cartella, string ufficio, string idDoc)
+        /// <summary>
+        /// A main document with its case's data (datiSGR) and its secondary documents, for a user
+        /// (idUtenteCorrente) who has the role in the document's case.
+        /// </summary>
+        private static XElement MasterDettaglio(string cartella, string ufficio, string ruolo, string utente, string idDoc)
         {
             List<Dictionary<string, string>> documenti = Tabella(cartella, "documenti.txt");
             Dictionary<string, string> master = documenti.FirstOrDefault(d => d["idDoc"] == idDoc && d["ufficio"] == ufficio && d["padre"] == "");
@@ -100,6 +103,10 @@ namespace Server
                 return Programma.Fault("Documento " + idDoc + " inesistente");
             }
             Dictionary<string, string> f = Tabella(cartella, "fascicoli.txt").First(x => Stesso(master, x));
+            if (!f["utenti"].Split(',').Contains(utente + ":" + ruolo))
+            {
+                return Programma.Fault("Utente " + utente + " non autorizzato al documento " + idDoc);
+            }
             List<Dictionary<string, string>> parti = Tabella(cartella, "parti.txt").Where(p => Stesso(p, f)).ToList();
             List<Dictionary<string, string>> secondari = documenti.Where(d => d["padre"] == idDoc).ToList();
             XElement datiSGR = new XElement("datiSGR",

@@ -12,12 +12,17 @@ namespace CTUtility.Tests
             Aiuti.AvviaProfilo();
         }
 
-        [Fact]
-        public void AggiornamentoAggiungeCodicePinADatabaseDiVersionePrecedente()
+        [Theory]
+        [InlineData("UPDATE versione SET vrs_versione = '1.0.0.7'")]
+        [InlineData("DROP TABLE versione")]
+        public void AggiornamentoAggiungeCodicePinADatabaseDiVersionePrecedente(string versionePrecedente)
         {
             Aiuti.Sql("ALTER TABLE parametri DROP COLUMN par_codice_pin");
-            Aiuti.Sql("UPDATE versione SET vrs_versione = '1.0.0.7'");
+            Aiuti.Sql(versionePrecedente);
 
+            Aiuti.Statico("clsAggiornaDatabase", "Aggiorna_Database");
+            // A database with no versione table gets it at the first start, and the next start reads it.
+            Globals.DatabaseDriverMissed = false;
             Aiuti.Statico("clsAggiornaDatabase", "Aggiorna_Database");
 
             Assert.Equal("", Aiuti.Sql("SELECT par_codice_pin FROM parametri WHERE par_id = 1"));
