@@ -870,7 +870,8 @@ namespace CTUtility {
                         myCmd.ExecuteNonQuery();
                     }
                 }
-                catch (Exception) {
+                catch (Exception ex) {
+                    clsMain.Scrivi_Log(ex.HResult.ToString() + " " + ex.Message + " " + ex.Source, "frmCTUtility", "Database_Aggiorna_ListaCompletaFascicoli");
                 }
                 myCon.Close();
             }

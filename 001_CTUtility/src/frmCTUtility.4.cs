@@ -329,8 +329,10 @@ namespace CTUtility
                     cmdSQL.ExecuteNonQuery();
                 }
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                clsMain.Scrivi_Log(ex.HResult.ToString() + " " + ex.Message + " " + ex.Source, "frmCTUtility", "Database_Aggiorna_ElencoDocumentiFascicolo");
+            }
 
             cnSQL.Close();
         }
@@ -378,9 +380,8 @@ namespace CTUtility
                     httpReq.Timeout = SoapTimeout;
                     httpReq.ReadWriteTimeout = SoapTimeout;
 
-                    // The envelope is encoded as ASCII although the Content-Type declares utf-8,
-                    // so any non-ASCII character in the request is sent as '?'.
-                    byte[] data = System.Text.Encoding.ASCII.GetBytes(pathRequest);
+                    // The envelope is encoded as UTF-8, as the Content-Type declares.
+                    byte[] data = System.Text.Encoding.UTF8.GetBytes(pathRequest);
 
                     using (Stream stream = httpReq.GetRequestStream())
                     {

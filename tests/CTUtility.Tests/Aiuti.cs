@@ -88,11 +88,13 @@ namespace CTUtility.Tests
             Statico("clsAggiornaDatabase", "Aggiorna_Database");
         }
 
-        private static bool serverAvviato;
+        /// <summary>The stand-in servers; a test may stop them, and the next AvviaServer starts them again.</summary>
+        public static System.Net.HttpListener Ascolto;
 
         /// <summary>
-        /// Starts, once, the stand-in servers at the address that the tests' App.config names, and
-        /// resets their data folder to the stand-in's own data; a test may then change it.
+        /// Starts, where they aren't listening, the stand-in servers at the address that the tests'
+        /// App.config names, and resets their data folder to the stand-in's own data; a test may
+        /// then change it.
         /// </summary>
         public static string AvviaServer()
         {
@@ -103,10 +105,9 @@ namespace CTUtility.Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(copia));
                 File.Copy(file, copia, true);
             }
-            if (!serverAvviato)
+            if (Ascolto == null || !Ascolto.IsListening)
             {
-                Server.Programma.Avvia("http://127.0.0.1:18765/", dati);
-                serverAvviato = true;
+                Ascolto = Server.Programma.Avvia("http://127.0.0.1:18765/", dati);
             }
             return dati;
         }

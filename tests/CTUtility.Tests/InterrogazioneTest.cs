@@ -116,6 +116,19 @@ namespace CTUtility.Tests
         }
 
         [Fact]
+        public void DocumentoNonArchiviatoScrittoNelLog()
+        {
+            Ricerca();
+            Seleziona(Fascicolo);
+            Aiuti.Sql("CREATE TRIGGER blocco BEFORE INSERT ON archivio WHEN NEW.arc_nodo_livello = '2' BEGIN SELECT RAISE(ABORT, 'archivio bloccato'); END");
+
+            Clicca("toolStripMenuItem1");
+
+            Assert.Equal(0, Aiuti.Sql("SELECT COUNT(*) FROM archivio WHERE arc_nodo_livello = '2'"));
+            Assert.Contains("archivio bloccato CTUtility  - Modulo : frmCTUtility  - Routine : Database_Aggiorna_ElencoDocumentiFascicolo", File.ReadAllText(Path.Combine(Globals.pathLog, "CTUtility.log")));
+        }
+
+        [Fact]
         public void ScaricaFileDiUnAllegatoNellaCartellaDelSuoDocumento()
         {
             Ricerca();

@@ -90,7 +90,8 @@ namespace CTUtility.Tests
         [Theory]
         [InlineData(999, false, "non sufficientemente corposa")]
         [InlineData(1136, true, "duplicato")]
-        public void AggiornamentoUfficiRifiutatoLasciaLaTabellaComEra(int righe, bool codiceRipetuto, string messaggio)
+        [InlineData(1136, false, "ConnectFailure", true)]
+        public void AggiornamentoUfficiRifiutatoLasciaLaTabellaComEra(int righe, bool codiceRipetuto, string messaggio, bool serverFermo = false)
         {
             Aiuti.AvviaProfilo();
             string file = Path.Combine(Aiuti.AvviaServer(), "uffici.txt");
@@ -101,6 +102,10 @@ namespace CTUtility.Tests
             }
             File.WriteAllLines(file, uffici);
             InserisciUfficio();
+            if (serverFermo)
+            {
+                Aiuti.Ascolto.Stop();
+            }
             using (Risposte risposte = new Risposte())
             {
                 frmUffici frm = new frmUffici();
@@ -112,6 +117,7 @@ namespace CTUtility.Tests
 
                 Assert.Contains(messaggio, risposte.Tutti);
             }
+            Assert.False(Application.UseWaitCursor);
             Assert.Equal(1, Aiuti.Sql("SELECT COUNT(*) FROM uffici"));
             Assert.Equal("VECCHIA DESCRIZIONE", Aiuti.Sql("SELECT uff_des_ufficio FROM uffici"));
         }
