@@ -26,7 +26,8 @@ namespace CTUtility
             RSACryptoServiceProvider rsa = (RSACryptoServiceProvider)certificate.PrivateKey;
             // Obtain the handle to context of certificate keys.
             IntPtr providerContext = IntPtr.Zero;
-            byte[] pinNumberBytes = Encoding.ASCII.GetBytes(pin);
+            // The PIN goes to CAPI as a null-terminated string.
+            byte[] pinNumberBytes = Encoding.ASCII.GetBytes(pin + "\0");
             bool acquireResult = SafeNativeMethods.CryptAcquireContext(ref providerContext, rsa.CspKeyContainerInfo.KeyContainerName, rsa.CspKeyContainerInfo.ProviderName, rsa.CspKeyContainerInfo.ProviderType, SafeNativeMethods.CryptContextFlags.Silent);
             var acquireError = Marshal.GetLastWin32Error();
             if (!acquireResult)

@@ -188,7 +188,7 @@ namespace CTUtility
         {
             try
             {
-                OleDbConnection conn = new OleDbConnection(Globals.strCON);
+                using OleDbConnection conn = new OleDbConnection(Globals.strCON);
                 OleDbCommand cmd = new OleDbCommand();
 
                 string query = query_sql;
@@ -214,7 +214,7 @@ namespace CTUtility
             try
             {
                 String SQLSTRING = "SELECT * FROM versione";
-                OleDbConnection OleDbConn = new OleDbConnection(Globals.strCON);
+                using OleDbConnection OleDbConn = new OleDbConnection(Globals.strCON);
                 OleDbDataAdapter OleDbCmd = new OleDbDataAdapter(SQLSTRING, OleDbConn);
                 OleDbConn.Open();
 

@@ -107,8 +107,8 @@ namespace CTUtility {
                                     "AND arc_nodo_livello BETWEEN '1' AND '2' " +
                                     "ORDER BY arc_id";
 
-            OleDbConnection myCon = new OleDbConnection(Globals.strCON);
-            OleDbDataAdapter adapter = new OleDbDataAdapter(mySelectQuery, myCon);
+            using OleDbConnection myCon = new OleDbConnection(Globals.strCON);
+            using OleDbDataAdapter adapter = new OleDbDataAdapter(mySelectQuery, myCon);
             adapter.SelectCommand.Parameters.AddWithValue("?", Globals.CodiceFiscale);
             adapter.SelectCommand.Parameters.AddWithValue("?", Globals.Ufficio);
             adapter.SelectCommand.Parameters.AddWithValue("?", Globals.Registro);

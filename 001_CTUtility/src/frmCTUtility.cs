@@ -173,7 +173,7 @@ namespace CTUtility
             string Query = "SELECT uff_cod_ufficio, uff_des_ufficio, uff_sigla_tribunale FROM uffici " +
                            "WHERE uff_preferito = true";
 
-            OleDbConnection conn = new OleDbConnection(Globals.strCON);
+            using OleDbConnection conn = new OleDbConnection(Globals.strCON);
             OleDbDataAdapter ad = new OleDbDataAdapter(Query, conn);
 
             conn.Open();
@@ -221,7 +221,7 @@ namespace CTUtility
             string Query = "SELECT * FROM parametri " + 
                            "WHERE par_id = 1";
 
-            OleDbConnection conn = new OleDbConnection(Globals.strCON);
+            using OleDbConnection conn = new OleDbConnection(Globals.strCON);
             OleDbDataAdapter ad = new OleDbDataAdapter(Query, conn);
 
             conn.Open();

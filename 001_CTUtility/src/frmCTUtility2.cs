@@ -279,8 +279,8 @@ namespace CTUtility
 
         private void Database_Rimuovi_Fascicolo(string RinuoviFascicolo, bool RimozioneParziale)
         {
-            var conn = new OleDbConnection(Globals.strCON);
-            var cmd = new OleDbCommand();
+            using var conn = new OleDbConnection(Globals.strCON);
+            using var cmd = new OleDbCommand();
 
             string AnnoFascicolo = RinuoviFascicolo.Substring(RinuoviFascicolo.IndexOf("/") + 1);
             string NumeroFascicolo = RinuoviFascicolo.Substring(0, RinuoviFascicolo.IndexOf("/"));
