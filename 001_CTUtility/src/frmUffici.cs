@@ -573,16 +573,16 @@ namespace CTUtility
 
             try
             {
-                // The envelope contains only ASCII characters, so these bytes are also valid UTF-8, as
-                // the content type declares.
+                // The envelope contains only ASCII characters, so these bytes are also valid
+                // UTF-8, as the content type declares.
                 byte[] responseArray = Encoding.ASCII.GetBytes(pathRequest);
                 using (Stream requestStream = request.GetRequestStream())
                 {
                     requestStream.Write(responseArray, 0, responseArray.Length);
                 }
 
-                // WaitOne blocks the calling UI thread until the response arrives, so this behaves as
-                // a synchronous call.
+                // WaitOne blocks the calling UI thread until the response arrives, so this
+                // behaves as a synchronous call.
                 IAsyncResult result = request.BeginGetResponse(null, null);
 
                 // this is where we wait for the response
