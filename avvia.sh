@@ -5,12 +5,12 @@
 # the program with MONO_IOMAP=all. Arguments (rdm, anno) are handed on to the program.
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build 001_CTUtility/CTUtility.csproj
+dotnet build CTUtility/CTUtility.csproj
 dotnet build stubs/Server/Server.csproj
 sudo=""
 [ "$(id -u)" -ne 0 ] && sudo=sudo
 $sudo mkdir -p /GalsaRix/CTUtility
-$sudo cp -r 001_CTUtility/bin/Debug/net48/. /GalsaRix/CTUtility/
+$sudo cp -r CTUtility/bin/Debug/net48/. /GalsaRix/CTUtility/
 # Mono names every other Mono process mono-sgen: a runtime named after the program lets
 # Program.Main see a first copy running and refuse a second.
 $sudo cp "$(readlink -f "$(command -v mono-sgen)")" /GalsaRix/CTUtility/CTUtility
