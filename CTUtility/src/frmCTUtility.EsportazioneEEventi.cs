@@ -18,16 +18,16 @@ namespace CTUtility
     {
         private void EsportaInteroFascicolo(string TipoExport)
         {
-            string NumeroFascicolo = FascicoloDaTrattare.Substring(FascicoloDaTrattare.IndexOf("/") + 1);
-            string AnnoFascicolo = FascicoloDaTrattare.Substring(0, FascicoloDaTrattare.IndexOf("/"));
+            string AnnoFascicolo = FascicoloDaTrattare.Substring(FascicoloDaTrattare.IndexOf("/") + 1);
+            string NumeroFascicolo = FascicoloDaTrattare.Substring(0, FascicoloDaTrattare.IndexOf("/"));
 
-            string CartellaSrc = Path_Fascicolo(NumeroFascicolo, AnnoFascicolo);
+            string CartellaSrc = Path_Fascicolo(AnnoFascicolo, NumeroFascicolo);
 
             folderBrowserDialog1.ShowDialog();
             if (!string.IsNullOrEmpty(folderBrowserDialog1.SelectedPath))
             {
-                string CartellaDst = folderBrowserDialog1.SelectedPath + @"\" + NumeroFascicolo +
-                                     AnnoFascicolo;
+                string CartellaDst = folderBrowserDialog1.SelectedPath + @"\" + AnnoFascicolo +
+                                     NumeroFascicolo;
 
                 string Mess = "Si desidera copiare il fascicolo " + FascicoloDaTrattare +
                               Environment.NewLine + Environment.NewLine;
@@ -319,10 +319,10 @@ namespace CTUtility
         {
             // rimuovi il folder del fascicolo
 
-            string NumeroFascicolo = RinuoviFascicolo.Substring(RinuoviFascicolo.IndexOf("/") + 1);
-            string AnnoFascicolo = RinuoviFascicolo.Substring(0, RinuoviFascicolo.IndexOf("/"));
+            string AnnoFascicolo = RinuoviFascicolo.Substring(RinuoviFascicolo.IndexOf("/") + 1);
+            string NumeroFascicolo = RinuoviFascicolo.Substring(0, RinuoviFascicolo.IndexOf("/"));
 
-            string FolderFascicolo = Path_Fascicolo(NumeroFascicolo, AnnoFascicolo);
+            string FolderFascicolo = Path_Fascicolo(AnnoFascicolo, NumeroFascicolo);
             try
             {
                 // Recursive delete. On partial removal the folder is recreated empty so the case

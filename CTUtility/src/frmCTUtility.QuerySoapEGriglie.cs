@@ -332,10 +332,10 @@ namespace CTUtility
         public void ColoraGrigliaRuoli(String fascicolo)
         {
             String strNumero = "", strAnno = "";
-            strAnno = fascicolo.Substring(0, fascicolo.IndexOf("/"));
-            strNumero = fascicolo.Substring(fascicolo.IndexOf("/") + 1);
+            strNumero = fascicolo.Substring(0, fascicolo.IndexOf("/"));
+            strAnno = fascicolo.Substring(fascicolo.IndexOf("/") + 1);
             DataGridViewCellStyle dg = new DataGridViewCellStyle();
-            dg.BackColor = ColorTranslator.FromHtml(this.Determina_Colore(strNumero, strAnno, false));
+            dg.BackColor = ColorTranslator.FromHtml(this.Determina_Colore(strAnno, strNumero, false));
             dg.ForeColor = Color.Black;
             for (int r = 0; r < dvgFascicoli.Rows.Count; r++)
             {

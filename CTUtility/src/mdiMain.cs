@@ -624,14 +624,14 @@ namespace CTUtility
                 File.Copy(fileCodiceFiscale, fileDestinazione, true);
             }
 
-            foreach (string annoPath in Directory.GetDirectories(origine)) {
-                foreach (string ufficioPath in Directory.GetDirectories(annoPath)) {
-                    foreach (string fascicoloPath in Directory.GetDirectories(ufficioPath)) {
+            foreach (string ufficioPath in Directory.GetDirectories(origine)) {
+                foreach (string registroPath in Directory.GetDirectories(ufficioPath)) {
+                    foreach (string fascicoloPath in Directory.GetDirectories(registroPath)) {
                         string nomeFascicolo = Path.GetFileName(fascicoloPath);
                         string nomeFascicoloDestinazione = nomeFascicolo;
                         int progressivoFascicolo = 1;
 
-                        // Year and office levels are flattened into one folder, so equal folder
+                        // Office and register levels are flattened into one folder, so equal folder
                         // names collide and get "(1)", "(2)", and so on. Example: a second
                         // "2023457" becomes "2023457(1)".
                         while (Directory.Exists(Path.Combine(destinazioneCf, nomeFascicoloDestinazione)) ||
@@ -653,8 +653,8 @@ namespace CTUtility
                         // number, and the lookup uses the name before any "(n)" suffix.
                         if (nomeFascicolo.Length >= 5) {
                             string chiaveFascicolo =
-                                Path.GetFileName(annoPath) + "|" +
                                 Path.GetFileName(ufficioPath) + "|" +
+                                Path.GetFileName(registroPath) + "|" +
                                 nomeFascicolo.Substring(0, 4) + "|" +
                                 nomeFascicolo.Substring(4);
 
