@@ -25,56 +25,56 @@ namespace CTUtility
         /// </summary>
         public String QuerySOAP_ListaCompletaFascicoli(String pathRequest)
         {
-            String Prova = "";
+            String soapRequest = "";
 
-            Prova += "<?xml version=\"1.0\" encoding=\"UTF-8\"?>";
-            Prova += "<soap-env:Envelope xmlns:soap-env=\"http://schemas.xmlsoap.org/soap/envelope/\">";
-            Prova += "<soap-env:Header>";
-            Prova += "<ws:invocationDomain ";
-            Prova += "soap-env:actor=\"http://schemas.xmlsoap.org/soap/actor/next\" ";
-            Prova += "xmlns:ws=\"http://www.netserv.it/anag/security\" ";
-            Prova += "soap-env:MustUnderstand=\"true\" ";
-            Prova += "group=\"" + Globals.Ufficio + "\" ";
-            Prova += "role=\"" + Globals.Ruolo + "\" ";
-            Prova += "name=\"JPW\">";
-            Prova += "</ws:invocationDomain>";
-            Prova += "</soap-env:Header>";
-            Prova += "<soap-env:Body>";
-            Prova += "<m:execute xmlns:m=\"urn:" + Globals.Registro + "\">";
-            Prova += "<m:name>RicercaInformazioniFascicoloPerTipo</m:name>";
-            Prova += "<m:valueSet>";
-            Prova += "<m:value name=\"idUfficio\" type=\"string\">" + Globals.Ufficio + "</m:value>";
-            Prova += "<m:value name=\"idSezione\" type=\"string\"></m:value>";
-            Prova += "<m:value name=\"numero\" type=\"string\"></m:value>";
-            Prova += "<m:value name=\"tipo\" type=\"string\">RGN</m:value>";
+            soapRequest += "<?xml version=\"1.0\" encoding=\"UTF-8\"?>";
+            soapRequest += "<soap-env:Envelope xmlns:soap-env=\"http://schemas.xmlsoap.org/soap/envelope/\">";
+            soapRequest += "<soap-env:Header>";
+            soapRequest += "<ws:invocationDomain ";
+            soapRequest += "soap-env:actor=\"http://schemas.xmlsoap.org/soap/actor/next\" ";
+            soapRequest += "xmlns:ws=\"http://www.netserv.it/anag/security\" ";
+            soapRequest += "soap-env:MustUnderstand=\"true\" ";
+            soapRequest += "group=\"" + Globals.Ufficio + "\" ";
+            soapRequest += "role=\"" + Globals.Ruolo + "\" ";
+            soapRequest += "name=\"JPW\">";
+            soapRequest += "</ws:invocationDomain>";
+            soapRequest += "</soap-env:Header>";
+            soapRequest += "<soap-env:Body>";
+            soapRequest += "<m:execute xmlns:m=\"urn:" + Globals.Registro + "\">";
+            soapRequest += "<m:name>RicercaInformazioniFascicoloPerTipo</m:name>";
+            soapRequest += "<m:valueSet>";
+            soapRequest += "<m:value name=\"idUfficio\" type=\"string\">" + Globals.Ufficio + "</m:value>";
+            soapRequest += "<m:value name=\"idSezione\" type=\"string\"></m:value>";
+            soapRequest += "<m:value name=\"numero\" type=\"string\"></m:value>";
+            soapRequest += "<m:value name=\"tipo\" type=\"string\">RGN</m:value>";
             // With AnnoAvvio off the year is sent empty; otherwise the year selected in the combo
             // is sent.
-            if (!Globals.AnnoAvvio) { Prova += "<m:value name=\"anno\" type=\"string\"></m:value>"; }
-            else { Prova += "<m:value name=\"anno\" type=\"string\">" + cmb_anno.SelectedItem.ToString() + "</m:value>"; }
+            if (!Globals.AnnoAvvio) { soapRequest += "<m:value name=\"anno\" type=\"string\"></m:value>"; }
+            else { soapRequest += "<m:value name=\"anno\" type=\"string\">" + cmb_anno.SelectedItem.ToString() + "</m:value>"; }
             // For this register an empty subpro value is sent.
-            if (Globals.Registro.Equals("CONS-SIGP-BE")) { Prova += "<m:value name=\"subpro\" type=\"integer\"></m:value>"; }
+            if (Globals.Registro.Equals("CONS-SIGP-BE")) { soapRequest += "<m:value name=\"subpro\" type=\"integer\"></m:value>"; }
             // The PARTE role narrows the search to subpro 1 and to the user's fiscal code.
             if (Globals.Ruolo.Equals("PARTE"))
             {
-                Prova += "<m:value name=\"subpro\" type=\"integer\">1</m:value>";
-                Prova += "<m:value name=\"pa\" type=\"string\">" + Globals.CodiceFiscale + "</m:value>";
+                soapRequest += "<m:value name=\"subpro\" type=\"integer\">1</m:value>";
+                soapRequest += "<m:value name=\"pa\" type=\"string\">" + Globals.CodiceFiscale + "</m:value>";
             }
             // A single page of up to 1000 entries is requested; cases past that size are not
             // fetched by this call.
-            Prova += "<m:value name=\"pageSize\" type=\"integer\">1000</m:value>";
-            Prova += "<m:value name=\"pageNo\" type=\"integer\">1</m:value>";
-            Prova += "</m:valueSet>";
-            Prova += "<m:orderBy>";
-            Prova += "<m:entry property=\"annoruolo\" mode=\"asc\"/>";
-            Prova += "<m:entry property=\"numeroruolo\" mode=\"asc\"/>";
-            Prova += "</m:orderBy>";
-            Prova += "</m:execute>";
-            Prova += "</soap-env:Body>";
-            Prova += "</soap-env:Envelope>";
+            soapRequest += "<m:value name=\"pageSize\" type=\"integer\">1000</m:value>";
+            soapRequest += "<m:value name=\"pageNo\" type=\"integer\">1</m:value>";
+            soapRequest += "</m:valueSet>";
+            soapRequest += "<m:orderBy>";
+            soapRequest += "<m:entry property=\"annoruolo\" mode=\"asc\"/>";
+            soapRequest += "<m:entry property=\"numeroruolo\" mode=\"asc\"/>";
+            soapRequest += "</m:orderBy>";
+            soapRequest += "</m:execute>";
+            soapRequest += "</soap-env:Body>";
+            soapRequest += "</soap-env:Envelope>";
             // In debug mode the request text is also written to pathRequest, overwriting any
             // earlier file.
-            if (Globals.DebugMode) { using (StreamWriter outWrite = new StreamWriter(pathRequest, false)) { outWrite.WriteLine(Prova); } }
-            return (Prova);
+            if (Globals.DebugMode) { using (StreamWriter outWrite = new StreamWriter(pathRequest, false)) { outWrite.WriteLine(soapRequest); } }
+            return (soapRequest);
         }
         /// <summary>
         /// Builds the request for the documents of the case currently held in Globals.Anno and
@@ -82,40 +82,40 @@ namespace CTUtility
         /// </summary>
         public String QuerySOAP_DocumentiFascicolo(String pathRequest)
         {
-            String Prova = "";
+            String soapRequest = "";
 
-            Prova += "<?xml version=\"1.0\" encoding=\"UTF-8\"?>";
-            Prova += "<soap-env:Envelope xmlns:soap-env=\"http://schemas.xmlsoap.org/soap/envelope/\">";
-            Prova += "<soap-env:Header>";
-            Prova += "<ws:invocationDomain ";
-            Prova += "soap-env:actor=\"http://schemas.xmlsoap.org/soap/actor/next\" ";
-            Prova += "xmlns:ws=\"http://www.netserv.it/anag/security\" ";
-            Prova += "soap-env:MustUnderstand=\"true\" ";
-            Prova += "group=\"" + Globals.Ufficio + "\" ";
-            Prova += "role=\"" + Globals.Ruolo + "\" ";
-            Prova += "name=\"JPW\">";
-            Prova += "</ws:invocationDomain>";
-            Prova += "</soap-env:Header>";
-            Prova += "<soap-env:Body>";
-            Prova += "<m:execute xmlns:m=\"urn:" + Globals.Registro + "\">";
-            Prova += "<m:name>DocumentiFascicolo</m:name>";
-            Prova += "<m:valueSet>";
-            Prova += "<m:value name=\"idUfficio\" type=\"string\">" + Globals.Ufficio + "</m:value>";
-            Prova += "<m:value name=\"numero\" type=\"integer\">" + Globals.Numero.ToString() + "</m:value>";
-            Prova += "<m:value name=\"subpro\" type=\"integer\"></m:value>";
-            Prova += "<m:value name=\"anno\" type=\"string\">" + Globals.Anno.ToString() + "</m:value>";
-            Prova += "<m:value name=\"pageSize\" type=\"integer\">1000</m:value>";
-            Prova += "<m:value name=\"pageNo\" type=\"integer\">1</m:value>";
-            Prova += "</m:valueSet>";
-            Prova += "<m:orderBy>";
-            Prova += "<m:entry property=\"annoruolo\" mode=\"asc\"/>";
-            Prova += "<m:entry property=\"numeroruolo\" mode=\"asc\"/>";
-            Prova += "</m:orderBy>";
-            Prova += "</m:execute>";
-            Prova += "</soap-env:Body>";
-            Prova += "</soap-env:Envelope>";
-            if (Globals.DebugMode) { using (StreamWriter outWrite = new StreamWriter(pathRequest, false)) { outWrite.WriteLine(Prova); } }
-            return Prova;
+            soapRequest += "<?xml version=\"1.0\" encoding=\"UTF-8\"?>";
+            soapRequest += "<soap-env:Envelope xmlns:soap-env=\"http://schemas.xmlsoap.org/soap/envelope/\">";
+            soapRequest += "<soap-env:Header>";
+            soapRequest += "<ws:invocationDomain ";
+            soapRequest += "soap-env:actor=\"http://schemas.xmlsoap.org/soap/actor/next\" ";
+            soapRequest += "xmlns:ws=\"http://www.netserv.it/anag/security\" ";
+            soapRequest += "soap-env:MustUnderstand=\"true\" ";
+            soapRequest += "group=\"" + Globals.Ufficio + "\" ";
+            soapRequest += "role=\"" + Globals.Ruolo + "\" ";
+            soapRequest += "name=\"JPW\">";
+            soapRequest += "</ws:invocationDomain>";
+            soapRequest += "</soap-env:Header>";
+            soapRequest += "<soap-env:Body>";
+            soapRequest += "<m:execute xmlns:m=\"urn:" + Globals.Registro + "\">";
+            soapRequest += "<m:name>DocumentiFascicolo</m:name>";
+            soapRequest += "<m:valueSet>";
+            soapRequest += "<m:value name=\"idUfficio\" type=\"string\">" + Globals.Ufficio + "</m:value>";
+            soapRequest += "<m:value name=\"numero\" type=\"integer\">" + Globals.Numero.ToString() + "</m:value>";
+            soapRequest += "<m:value name=\"subpro\" type=\"integer\"></m:value>";
+            soapRequest += "<m:value name=\"anno\" type=\"string\">" + Globals.Anno.ToString() + "</m:value>";
+            soapRequest += "<m:value name=\"pageSize\" type=\"integer\">1000</m:value>";
+            soapRequest += "<m:value name=\"pageNo\" type=\"integer\">1</m:value>";
+            soapRequest += "</m:valueSet>";
+            soapRequest += "<m:orderBy>";
+            soapRequest += "<m:entry property=\"annoruolo\" mode=\"asc\"/>";
+            soapRequest += "<m:entry property=\"numeroruolo\" mode=\"asc\"/>";
+            soapRequest += "</m:orderBy>";
+            soapRequest += "</m:execute>";
+            soapRequest += "</soap-env:Body>";
+            soapRequest += "</soap-env:Envelope>";
+            if (Globals.DebugMode) { using (StreamWriter outWrite = new StreamWriter(pathRequest, false)) { outWrite.WriteLine(soapRequest); } }
+            return soapRequest;
         }
         /// <summary>
         /// Builds the request for the master and detail data of one document, identified by
@@ -123,27 +123,27 @@ namespace CTUtility
         /// </summary>
         public String QuerySOAP_MasterDettagliAtto(String pathRequest, String IdDocMaster)
         {
-            String Prova = "";
-            Prova += "<soap-env:Envelope xmlns:soap-env=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:urn=\"urn:BEAFascicoloInformatico-distr\">";
-            Prova += "<soap-env:Header> ";
-            Prova += "<ws:invocationDomain ";
-            Prova += "soap-env:actor=\"http://schemas.xmlsoap.org/soap/actor/next\" xmlns:ws=\"http://www.netserv.it/anag/security\" ";
-            Prova += "soap-env:mustUnderstand=\"1\" ";
-            Prova += "group=\"" + Globals.Ufficio + "\" ";
-            Prova += "role=\"" + Globals.Ruolo + "\" ";
-            Prova += "name=\"JPW\"/>";
-            Prova += "</soap-env:Header>";
-            Prova += "<soap-env:Body>";
-            Prova += "<m:estraiMasterDetailAtto xmlns:m=\"urn:BEAFascicoloInformatico-distr\">";
-            Prova += "<value name=\"idUtenteCorrente\" type=\"string\">" + Globals.CodiceFiscale + "</value>";
-            Prova += "<value name=\"idDoc\" type=\"string\">" + IdDocMaster + "</value>";
-            Prova += "<value name=\"ruoloApplicativo\" type=\"string\">" + Globals.Ruolo + "</value>";
-            Prova += "<value name=\"registro\" type=\"string\">" + Globals.urlFolder + "</value>";
-            Prova += "</m:estraiMasterDetailAtto>";
-            Prova += "</soap-env:Body>";
-            Prova += "</soap-env:Envelope>";
-            if (Globals.DebugMode) { using (StreamWriter outWrite = new StreamWriter(pathRequest, false)) { outWrite.WriteLine(Prova); } }
-            return Prova;
+            String soapRequest = "";
+            soapRequest += "<soap-env:Envelope xmlns:soap-env=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:urn=\"urn:BEAFascicoloInformatico-distr\">";
+            soapRequest += "<soap-env:Header> ";
+            soapRequest += "<ws:invocationDomain ";
+            soapRequest += "soap-env:actor=\"http://schemas.xmlsoap.org/soap/actor/next\" xmlns:ws=\"http://www.netserv.it/anag/security\" ";
+            soapRequest += "soap-env:mustUnderstand=\"1\" ";
+            soapRequest += "group=\"" + Globals.Ufficio + "\" ";
+            soapRequest += "role=\"" + Globals.Ruolo + "\" ";
+            soapRequest += "name=\"JPW\"/>";
+            soapRequest += "</soap-env:Header>";
+            soapRequest += "<soap-env:Body>";
+            soapRequest += "<m:estraiMasterDetailAtto xmlns:m=\"urn:BEAFascicoloInformatico-distr\">";
+            soapRequest += "<value name=\"idUtenteCorrente\" type=\"string\">" + Globals.CodiceFiscale + "</value>";
+            soapRequest += "<value name=\"idDoc\" type=\"string\">" + IdDocMaster + "</value>";
+            soapRequest += "<value name=\"ruoloApplicativo\" type=\"string\">" + Globals.Ruolo + "</value>";
+            soapRequest += "<value name=\"registro\" type=\"string\">" + Globals.urlFolder + "</value>";
+            soapRequest += "</m:estraiMasterDetailAtto>";
+            soapRequest += "</soap-env:Body>";
+            soapRequest += "</soap-env:Envelope>";
+            if (Globals.DebugMode) { using (StreamWriter outWrite = new StreamWriter(pathRequest, false)) { outWrite.WriteLine(soapRequest); } }
+            return soapRequest;
         }
         /// <summary>
         /// Builds the download request for one document; the role in the header is fixed to CTU
@@ -151,29 +151,29 @@ namespace CTUtility
         /// </summary>
         public String QuerySOAP_DownloadFile(String pathRequest, String IdDocumento)
         {
-            String Prova = "";
-            Prova += "<soap-env:Envelope ";
-            Prova += "xmlns:soap-env=\"http://schemas.xmlsoap.org/soap/envelope/\" ";
-            Prova += "xmlns:urn=\"urn:BEAFascicoloInformatico-distr\"> ";
-            Prova += "<soap-env:Header> ";
-            Prova += "<ws:invocationDomain ";
-            Prova += "soap-env:actor=\"http://schemas.xmlsoap.org/soap/actor/next\" ";
-            Prova += "xmlns:ws=\"http://www.netserv.it/anag/security\" ";
-            Prova += "soap-env:mustUnderstand=\"1\" ";
-            Prova += "group=\"" + Globals.Ufficio + "\" ";
-            Prova += "role=\"CTU\" ";
-            Prova += "name=\"JPW\"/> ";
-            Prova += "</soap-env:Header> ";
-            Prova += "<soap-env:Body> ";
-            Prova += "<m:downloadDocumento xmlns:m=\"urn:BEAFascicoloInformatico-distr\"> ";
-            Prova += "<value name=\"idUtenteCorrente\" type=\"string\">" + Globals.CodiceFiscale + "</value>";
-            Prova += "<value name=\"idDoc\" type=\"string\">" + IdDocumento + "</value>";
-            Prova += "<value name=\"original\" type=\"string\">true</value>";
-            Prova += "</m:downloadDocumento>";
-            Prova += "</soap-env:Body>";
-            Prova += "</soap-env:Envelope>";
-            if (Globals.DebugMode) { using (StreamWriter outWrite = new StreamWriter(pathRequest, false)) { outWrite.WriteLine(Prova); } }
-            return Prova;
+            String soapRequest = "";
+            soapRequest += "<soap-env:Envelope ";
+            soapRequest += "xmlns:soap-env=\"http://schemas.xmlsoap.org/soap/envelope/\" ";
+            soapRequest += "xmlns:urn=\"urn:BEAFascicoloInformatico-distr\"> ";
+            soapRequest += "<soap-env:Header> ";
+            soapRequest += "<ws:invocationDomain ";
+            soapRequest += "soap-env:actor=\"http://schemas.xmlsoap.org/soap/actor/next\" ";
+            soapRequest += "xmlns:ws=\"http://www.netserv.it/anag/security\" ";
+            soapRequest += "soap-env:mustUnderstand=\"1\" ";
+            soapRequest += "group=\"" + Globals.Ufficio + "\" ";
+            soapRequest += "role=\"CTU\" ";
+            soapRequest += "name=\"JPW\"/> ";
+            soapRequest += "</soap-env:Header> ";
+            soapRequest += "<soap-env:Body> ";
+            soapRequest += "<m:downloadDocumento xmlns:m=\"urn:BEAFascicoloInformatico-distr\"> ";
+            soapRequest += "<value name=\"idUtenteCorrente\" type=\"string\">" + Globals.CodiceFiscale + "</value>";
+            soapRequest += "<value name=\"idDoc\" type=\"string\">" + IdDocumento + "</value>";
+            soapRequest += "<value name=\"original\" type=\"string\">true</value>";
+            soapRequest += "</m:downloadDocumento>";
+            soapRequest += "</soap-env:Body>";
+            soapRequest += "</soap-env:Envelope>";
+            if (Globals.DebugMode) { using (StreamWriter outWrite = new StreamWriter(pathRequest, false)) { outWrite.WriteLine(soapRequest); } }
+            return soapRequest;
         }
         public bool Database_Carica_ListaCompletaFascicoli()
         {

@@ -339,11 +339,11 @@ namespace CTUtility
 
 
         /// <summary>
-        /// Posts the SOAP envelope in pathRequest and returns the response text. Returns "" and
+        /// Posts the SOAP envelope in soapRequest and returns the response text. Returns "" and
         /// sets esciloop after cancellation, an Unauthorized reply or MAX_TENTATIVI failed
         /// attempts; callers check esciloop to stop further work.
         /// </summary>
-        public string WebRequestAndResponse(string pathRequest, string pathResponse)
+        public string WebRequestAndResponse(string soapRequest, string pathResponse)
         {
             const int MAX_TENTATIVI = 3;
             const int ATTESA_SECONDI = 5;
@@ -381,7 +381,7 @@ namespace CTUtility
                     httpReq.ReadWriteTimeout = SoapTimeout;
 
                     // The envelope is encoded as UTF-8, as the Content-Type declares.
-                    byte[] data = System.Text.Encoding.UTF8.GetBytes(pathRequest);
+                    byte[] data = System.Text.Encoding.UTF8.GetBytes(soapRequest);
 
                     using (Stream stream = httpReq.GetRequestStream())
                     {

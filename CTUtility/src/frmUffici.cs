@@ -350,29 +350,29 @@ namespace CTUtility
             string requestfilepath = Globals.pathTemp + "//" + Now + "RequestListaUfficiGiudiziari.xml";
             string responsefilepath = Globals.pathTemp + "//" + Now + "ResponseListaUfficiGiudiziari.xml";
 
-            string reqstpath = QuerySOAP_ListaUfficiGiudiziari();
+            string soapRequest = QuerySOAP_ListaUfficiGiudiziari();
 
             if (Globals.DebugMode)
             {
                 using (StreamWriter outfile = new StreamWriter(requestfilepath, false))
-                { outfile.WriteLine(reqstpath); }
+                { outfile.WriteLine(soapRequest); }
             }
 
-            string respstpath = WebRequestAndResponse(reqstpath);
+            string soapResult = WebRequestAndResponse(soapRequest);
 
-            if (Globals.DebugMode && !string.IsNullOrEmpty(respstpath))
+            if (Globals.DebugMode && !string.IsNullOrEmpty(soapResult))
             {
                 using (StreamWriter outfile = new StreamWriter(responsefilepath, false))
-                { outfile.WriteLine(respstpath); }
+                { outfile.WriteLine(soapResult); }
             }
 
-            if (string.IsNullOrEmpty(respstpath)) return;
+            if (string.IsNullOrEmpty(soapResult)) return;
 
             // Every check up to the transaction only reads the response. Any abort before that
             // point leaves the uffici table untouched.
             try
             {
-                XDocument xdoc = XDocument.Parse(respstpath);
+                XDocument xdoc = XDocument.Parse(soapResult);
 
                 // Controllo che non sia una fault!
                 foreach (XElement el in xdoc.Descendants())
@@ -561,7 +561,7 @@ namespace CTUtility
             return rex_soap;
         }
 
-        public string WebRequestAndResponse(string pathRequest)
+        public string WebRequestAndResponse(string soapRequest)
         {
             ServicePointManager.Expect100Continue = true;
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
@@ -575,10 +575,10 @@ namespace CTUtility
             {
                 // The envelope contains only ASCII characters, so these bytes are also valid
                 // UTF-8, as the content type declares.
-                byte[] responseArray = Encoding.ASCII.GetBytes(pathRequest);
+                byte[] data = Encoding.ASCII.GetBytes(soapRequest);
                 using (Stream requestStream = request.GetRequestStream())
                 {
-                    requestStream.Write(responseArray, 0, responseArray.Length);
+                    requestStream.Write(data, 0, data.Length);
                 }
 
                 // WaitOne blocks the calling UI thread until the response arrives, so this
