@@ -37,7 +37,7 @@ namespace CTUtility
                 // Integer division truncates before a block is added: 9 chars give 16, and 16
                 // chars give 24. s and c hold 80 entries, so the padded length must stay within
                 // 80.
-                lunghezza = (Convert.ToInt32(Decode.Length / 8) + 1) * 8;
+                lunghezza = (Decode.Length / 8 + 1) * 8;
             }
 
             string[] s = new string[80];

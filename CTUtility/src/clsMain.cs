@@ -80,7 +80,7 @@ namespace CTUtility
 
             // The fractional part of sum/26 times 26 is the remainder; adding 65 maps 0–25 onto
             // 'A'–'Z'.
-            String strAppMod = Convert.ToString((char)(Convert.ToInt32((intSomma / 26 - Math.Truncate(Convert.ToDecimal(intSomma / 26))) * 26) + 65));
+            String strAppMod = Convert.ToString((char)(Convert.ToInt32((intSomma / 26 - Math.Truncate(intSomma / 26)) * 26) + 65));
             String strModFin = dato.Substring(dato.Length - 1, 1);
 
             if (strAppMod == strModFin)

@@ -249,7 +249,7 @@ namespace CTUtility
 
             if (chk_ruoli_colori)
             {
-                SetCellForeColor(e.RowIndex, e.ColumnIndex);
+                SetCellSelectionBackColor(e.RowIndex, e.ColumnIndex);
             }
 
             // Only a click in column 1 opens a case. That cell must hold "number/year", because
@@ -700,8 +700,7 @@ namespace CTUtility
 
         public string Download_File(string IdDocumento, string NomeDocumento, string FolderContainer, bool Direct)
         {
-            string descrizioneFunzione = "Download_File";
-            lblOperazioni.Text = descrizioneFunzione;
+            lblOperazioni.Text = "Download_File";
 
             // When chk_allegati_singoli is off and Direct is false, nothing is downloaded and the
             // name comes back unchanged.

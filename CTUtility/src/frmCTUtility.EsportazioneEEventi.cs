@@ -340,19 +340,12 @@ namespace CTUtility
             }
         }
 
-        private void SetCellForeColor(int ir, int ic)
+        private void SetCellSelectionBackColor(int ir, int ic)
         {
-            var cs = new DataGridViewCellStyle();
-
-            Color mc;
-
-            mc = new Color();
-
             DataGridViewCellStyle f = dvgFascicoli.Rows[ir].Cells[ic].Style;
-            mc = f.BackColor;
             // Selection uses the cell's own back colour, so selecting it does not hide its
             // colouring.
-            f.SelectionBackColor = mc;
+            f.SelectionBackColor = f.BackColor;
         }
 
         private void dvgFascicoli_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)

@@ -352,14 +352,10 @@ namespace CTUtility
             string strReturn = "WebRequestAndResponse";
             lblOperazioni.Text = strReturn;
 
-            Stopwatch clock1 = Stopwatch.StartNew();
-
             // Up to 3 attempts with a visible 5-second pause between them; a full failure costs at
             // most about 3 × 60 s of waiting plus 2 × 5 s of pauses.
             for (int tentativo = 1; tentativo <= MAX_TENTATIVI; tentativo++)
             {
-                Stopwatch execution = Stopwatch.StartNew();
-
                 try
                 {
                     lblOperazioni.Text = "WebRequest - Tentativo " + tentativo + " di " + MAX_TENTATIVI;

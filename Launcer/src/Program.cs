@@ -46,8 +46,7 @@ internal class Program {
                         p.StartInfo.UseShellExecute = false;
                         p.StartInfo.Verb = "runas";
                         p.StartInfo.FileName = args[0];
-                        string parameters = args[1];
-                        p.StartInfo.Arguments = parameters;
+                        p.StartInfo.Arguments = args[1];
                         p.StartInfo.CreateNoWindow = true;
                         p.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
                         p.StartInfo.RedirectStandardOutput = true;
