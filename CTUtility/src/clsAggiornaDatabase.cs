@@ -246,146 +246,146 @@ namespace CTUtility
         {
             string str = "";
 
-            switch (NUM)
+            switch ((TipoCampo)NUM)
             {
-                case 20:
+                case TipoCampo.adBigInt:
                     str = "BigInt";
                     break;
 
-                case 128:
+                case TipoCampo.adBinary:
                     str = "Binary";
                     break;
 
-                case 11:
+                case TipoCampo.adBoolean:
                     str = "Boolean";
                     str = "Bit";
                     break;
 
-                case 8:
+                case TipoCampo.adBSTR:
                     str = "BSTR";
                     break;
 
-                case 129:
+                case TipoCampo.adChar:
                     str = "Char(" + length.ToString() + ")";
                     break;
 
-                case 6:
+                case TipoCampo.adCurrency:
                     str = "Currency";
                     break;
 
-                case 7:
+                case TipoCampo.adDate:
                     str = "Date";
                     break;
 
-                case 133:
+                case TipoCampo.adDBDate:
                     str = "DBDate";
                     break;
 
-                case 134:
+                case TipoCampo.adDBTime:
                     str = "DBTime";
                     break;
 
-                case 135:
+                case TipoCampo.adDBTimeStamp:
                     str = "DBTimeStamp";
                     break;
 
-                case 14:
+                case TipoCampo.adDecimal:
                     str = "Decimal";
                     break;
 
-                case 5:
+                case TipoCampo.adDouble:
                     str = "Double";
                     break;
 
-                case 0:
+                case TipoCampo.adEmpty:
                     str = "Empty";
                     break;
 
-                case 10:
+                case TipoCampo.adError:
                     str = "Error";
                     break;
 
-                case 72:
+                case TipoCampo.adGUID:
                     str = "GUID";
                     break;
 
-                case 9:
+                case TipoCampo.adIDispatch:
                     str = "IDispatch";
                     break;
 
-                case 3:
+                case TipoCampo.adInteger:
                     str = "Integer";
                     break;
 
-                case 13:
+                case TipoCampo.adIUnknown:
                     str = "IUnknown";
                     break;
 
-                case 205:
+                case TipoCampo.adLongVarBinary:
                     str = "LongVarBinary";
                     break;
 
-                case 201:
+                case TipoCampo.adLongVarChar:
                     str = "LongVarChar";
                     break;
 
-                case 203:
+                case TipoCampo.adLongVarWChar:
                     str = "LongChar";
                     break;
 
-                case 131:
+                case TipoCampo.adNumeric:
                     str = "Numeric";
                     break;
 
-                case 4:
+                case TipoCampo.adSingle:
                     str = "Single";
                     break;
 
-                case 2:
+                case TipoCampo.adSmallInt:
                     str = "SmallInt";
                     break;
 
-                case 16:
+                case TipoCampo.adTinyInt:
                     str = "TinyInt";
                     break;
 
-                case 21:
+                case TipoCampo.adUnsignedBigInt:
                     str = "UnsignedBigInt";
                     break;
 
-                case 19:
+                case TipoCampo.adUnsignedInt:
                     str = "UnsignedInt";
                     break;
 
-                case 18:
+                case TipoCampo.adUnsignedSmallInt:
                     str = "UnsignedSmallInt";
                     break;
 
-                case 17:
+                case TipoCampo.adUnsignedTinyInt:
                     str = "UnsignedTinyInt";
                     break;
 
-                case 132:
+                case TipoCampo.adUserDefined:
                     str = "UserDefined";
                     break;
 
-                case 204:
+                case TipoCampo.adVarBinary:
                     str = "VarBinary";
                     break;
 
-                case 200:
+                case TipoCampo.adVarChar:
                     str = "VarChar(" + length.ToString() + ")";
                     break;
 
-                case 12:
+                case TipoCampo.adVariant:
                     str = "Variant";
                     break;
 
-                case 202:
+                case TipoCampo.adVarWChar:
                     str = "NVarChar(" + length.ToString() + ")";
                     break;
 
-                case 130:
+                case TipoCampo.adWChar:
                     str = "WChar";
                     break;
             }
