@@ -774,7 +774,7 @@ namespace CTUtility {
         public void Database_Aggiorna_ListaCompletaFascicoli() {
             OleDbConnection myCon = new OleDbConnection(Globals.strCON);
             OleDbCommand myCmd = new OleDbCommand();
-            string mySelectQuery = "";
+            string strSQL = "";
 
             for (int i = 0; i < TabRuoli.Count; i++) {
                 string strNomeFasc = TabRuoli[i].ToString();
@@ -785,27 +785,27 @@ namespace CTUtility {
                 string strAnnoFasc = strNomeFasc.Substring(strNomeFasc.IndexOf("/") + 1);
                 string strNumeFasc = strNomeFasc.Substring(0, strNomeFasc.IndexOf("/")).PadLeft(8, '0');
 
-                mySelectQuery = "UPDATE archivio SET ";
-                mySelectQuery = mySelectQuery + "arc_codice_fiscale = ?,";
-                mySelectQuery = mySelectQuery + "arc_ufficio = ?,";
-                mySelectQuery = mySelectQuery + "arc_registro = ?,";
-                mySelectQuery = mySelectQuery + "arc_ruolo = ?,";
-                mySelectQuery = mySelectQuery + "arc_rg_anno = ?,";
-                mySelectQuery = mySelectQuery + "arc_rg_numero = ?,";
-                mySelectQuery = mySelectQuery + "arc_nodo_livello = '0',";
-                mySelectQuery = mySelectQuery + "arc_nodo_padre = '',";
-                mySelectQuery = mySelectQuery + "arc_nodo_chiave = '',";
-                mySelectQuery = mySelectQuery + "arc_nodo_nome_file = '' ";
-                mySelectQuery = mySelectQuery + "WHERE arc_codice_fiscale = ? ";
-                mySelectQuery = mySelectQuery + "AND arc_ufficio = ? ";
-                mySelectQuery = mySelectQuery + "AND arc_registro = ? ";
-                mySelectQuery = mySelectQuery + "AND arc_ruolo = ? ";
-                mySelectQuery = mySelectQuery + "AND arc_rg_anno = ? ";
-                mySelectQuery = mySelectQuery + "AND arc_rg_numero = ? ";
-                mySelectQuery = mySelectQuery + "AND arc_nodo_livello = '0'";
+                strSQL = "UPDATE archivio SET ";
+                strSQL = strSQL + "arc_codice_fiscale = ?,";
+                strSQL = strSQL + "arc_ufficio = ?,";
+                strSQL = strSQL + "arc_registro = ?,";
+                strSQL = strSQL + "arc_ruolo = ?,";
+                strSQL = strSQL + "arc_rg_anno = ?,";
+                strSQL = strSQL + "arc_rg_numero = ?,";
+                strSQL = strSQL + "arc_nodo_livello = '0',";
+                strSQL = strSQL + "arc_nodo_padre = '',";
+                strSQL = strSQL + "arc_nodo_chiave = '',";
+                strSQL = strSQL + "arc_nodo_nome_file = '' ";
+                strSQL = strSQL + "WHERE arc_codice_fiscale = ? ";
+                strSQL = strSQL + "AND arc_ufficio = ? ";
+                strSQL = strSQL + "AND arc_registro = ? ";
+                strSQL = strSQL + "AND arc_ruolo = ? ";
+                strSQL = strSQL + "AND arc_rg_anno = ? ";
+                strSQL = strSQL + "AND arc_rg_numero = ? ";
+                strSQL = strSQL + "AND arc_nodo_livello = '0'";
 
                 myCmd.CommandType = CommandType.Text;
-                myCmd.CommandText = mySelectQuery;
+                myCmd.CommandText = strSQL;
                 myCmd.Connection = myCon;
                 myCmd.Parameters.Clear();
                 // The first six values fill the SET list and the next six fill the WHERE clause.
@@ -831,34 +831,34 @@ namespace CTUtility {
                     // Zero affected rows means no level '0' row exists yet for this case, so the
                     // INSERT below creates it. A second pass over the same case only rewrites the
                     // row, so the list never gets duplicate entries.
-                    int right = myCmd.ExecuteNonQuery();
-                    if (right == 0) {
-                        mySelectQuery = "INSERT INTO archivio (";
-                        mySelectQuery = mySelectQuery + "arc_codice_fiscale,";
-                        mySelectQuery = mySelectQuery + "arc_ufficio,";
-                        mySelectQuery = mySelectQuery + "arc_registro,";
-                        mySelectQuery = mySelectQuery + "arc_ruolo,";
-                        mySelectQuery = mySelectQuery + "arc_rg_anno,";
-                        mySelectQuery = mySelectQuery + "arc_rg_numero,";
-                        mySelectQuery = mySelectQuery + "arc_nodo_livello,";
-                        mySelectQuery = mySelectQuery + "arc_nodo_padre,";
-                        mySelectQuery = mySelectQuery + "arc_nodo_chiave,";
-                        mySelectQuery = mySelectQuery + "arc_nodo_nome_file";
-                        mySelectQuery = mySelectQuery + ") VALUES (";
-                        mySelectQuery = mySelectQuery + "?,";
-                        mySelectQuery = mySelectQuery + "?,";
-                        mySelectQuery = mySelectQuery + "?,";
-                        mySelectQuery = mySelectQuery + "?,";
-                        mySelectQuery = mySelectQuery + "?,";
-                        mySelectQuery = mySelectQuery + "?,";
-                        mySelectQuery = mySelectQuery + "'0',";
-                        mySelectQuery = mySelectQuery + "'',";
-                        mySelectQuery = mySelectQuery + "'',";
-                        mySelectQuery = mySelectQuery + "''";
-                        mySelectQuery = mySelectQuery + ")";
+                    int nRiga = myCmd.ExecuteNonQuery();
+                    if (nRiga == 0) {
+                        strSQL = "INSERT INTO archivio (";
+                        strSQL = strSQL + "arc_codice_fiscale,";
+                        strSQL = strSQL + "arc_ufficio,";
+                        strSQL = strSQL + "arc_registro,";
+                        strSQL = strSQL + "arc_ruolo,";
+                        strSQL = strSQL + "arc_rg_anno,";
+                        strSQL = strSQL + "arc_rg_numero,";
+                        strSQL = strSQL + "arc_nodo_livello,";
+                        strSQL = strSQL + "arc_nodo_padre,";
+                        strSQL = strSQL + "arc_nodo_chiave,";
+                        strSQL = strSQL + "arc_nodo_nome_file";
+                        strSQL = strSQL + ") VALUES (";
+                        strSQL = strSQL + "?,";
+                        strSQL = strSQL + "?,";
+                        strSQL = strSQL + "?,";
+                        strSQL = strSQL + "?,";
+                        strSQL = strSQL + "?,";
+                        strSQL = strSQL + "?,";
+                        strSQL = strSQL + "'0',";
+                        strSQL = strSQL + "'',";
+                        strSQL = strSQL + "'',";
+                        strSQL = strSQL + "''";
+                        strSQL = strSQL + ")";
 
                         myCmd.CommandType = CommandType.Text;
-                        myCmd.CommandText = mySelectQuery;
+                        myCmd.CommandText = strSQL;
                         myCmd.Connection = myCon;
                         myCmd.Parameters.Clear();
                         myCmd.Parameters.AddWithValue("?", Globals.CodiceFiscale);

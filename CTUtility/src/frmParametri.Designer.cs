@@ -67,7 +67,7 @@ namespace CTUtility
             this.btpParPrtTt = new System.Windows.Forms.Button();
             this.btpParPrtDn = new System.Windows.Forms.Button();
             this.btpParPrtUp = new System.Windows.Forms.Button();
-            this.clsPrt = new System.Windows.Forms.CheckedListBox();
+            this.clbPrt = new System.Windows.Forms.CheckedListBox();
             this.lbl_folder_backup = new System.Windows.Forms.Label();
             this.txt_folder_backup = new System.Windows.Forms.TextBox();
             this.btn_folder_backup = new System.Windows.Forms.Button();
@@ -453,7 +453,7 @@ namespace CTUtility
             this.ssGroupBox8.Controls.Add(this.btpParPrtTt);
             this.ssGroupBox8.Controls.Add(this.btpParPrtDn);
             this.ssGroupBox8.Controls.Add(this.btpParPrtUp);
-            this.ssGroupBox8.Controls.Add(this.clsPrt);
+            this.ssGroupBox8.Controls.Add(this.clbPrt);
             this.ssGroupBox8.Location = new System.Drawing.Point(556, 206);
             this.ssGroupBox8.Name = "ssGroupBox8";
             this.ssGroupBox8.Size = new System.Drawing.Size(250, 261);
@@ -497,13 +497,13 @@ namespace CTUtility
             this.btpParPrtUp.Text = "▲";
             this.btpParPrtUp.UseVisualStyleBackColor = true;
             // 
-            // clsPrt
+            // clbPrt
             // 
-            this.clsPrt.FormattingEnabled = true;
-            this.clsPrt.Location = new System.Drawing.Point(6, 19);
-            this.clsPrt.Name = "clsPrt";
-            this.clsPrt.Size = new System.Drawing.Size(200, 199);
-            this.clsPrt.TabIndex = 1;
+            this.clbPrt.FormattingEnabled = true;
+            this.clbPrt.Location = new System.Drawing.Point(6, 19);
+            this.clbPrt.Name = "clbPrt";
+            this.clbPrt.Size = new System.Drawing.Size(200, 199);
+            this.clbPrt.TabIndex = 1;
             // 
             // lbl_folder_backup
             // 
@@ -642,7 +642,7 @@ namespace CTUtility
         private GalsaRix.Controls.SSGroupBox ssGroupBox8;
         private System.Windows.Forms.CheckedListBox clbGrd;
         private System.Windows.Forms.CheckedListBox clbInf;
-        private System.Windows.Forms.CheckedListBox clsPrt;
+        private System.Windows.Forms.CheckedListBox clbPrt;
         private System.Windows.Forms.Button btpParGrdUp;
         private System.Windows.Forms.Button btpParGrdDn;
         private System.Windows.Forms.Button btpParGrdNn;

@@ -267,7 +267,7 @@ namespace CTUtility
         {
             clbGrd.Items.Clear();
             clbInf.Items.Clear();
-            clsPrt.Items.Clear();
+            clbPrt.Items.Clear();
 
             OleDbConnection myCon = new OleDbConnection(Globals.strCON);
             myCon.Open();
@@ -317,7 +317,7 @@ namespace CTUtility
 
             Carica_CheckedListBox(clbGrd, parametriGRD);
             Carica_CheckedListBox(clbInf, parametriINF);
-            Carica_CheckedListBox(clsPrt, parametriPRT);
+            Carica_CheckedListBox(clbPrt, parametriPRT);
         }
 
         /// <summary>
@@ -480,7 +480,7 @@ namespace CTUtility
             var listaParametri = new List<ParametroDinamico>();
             Aggiungi_Parametri_Da_Lista(clbGrd, listaParametri);
             Aggiungi_Parametri_Da_Lista(clbInf, listaParametri);
-            Aggiungi_Parametri_Da_Lista(clsPrt, listaParametri);
+            Aggiungi_Parametri_Da_Lista(clbPrt, listaParametri);
 
             // Nothing is written when all three lists are empty.
             if (listaParametri.Count == 0)
@@ -509,7 +509,7 @@ namespace CTUtility
             // columns.
             Aggiungi_Valori_Parametri(myCmd, clbGrd, ref numeroParametroSQL);
             Aggiungi_Valori_Parametri(myCmd, clbInf, ref numeroParametroSQL);
-            Aggiungi_Valori_Parametri(myCmd, clsPrt, ref numeroParametroSQL);
+            Aggiungi_Valori_Parametri(myCmd, clbPrt, ref numeroParametroSQL);
 
             myCon.Open();
             myCmd.ExecuteNonQuery();
@@ -617,22 +617,22 @@ namespace CTUtility
 
         private void btpParPrtUp_Click(object sender, EventArgs e)
         {
-            Sposta_Elemento(clsPrt, -1);
+            Sposta_Elemento(clbPrt, -1);
         }
 
         private void btpParPrtDn_Click(object sender, EventArgs e)
         {
-            Sposta_Elemento(clsPrt, 1);
+            Sposta_Elemento(clbPrt, 1);
         }
 
         private void btpParPrtTt_Click(object sender, EventArgs e)
         {
-            Seleziona_Tutti(clsPrt, true);
+            Seleziona_Tutti(clbPrt, true);
         }
 
         private void btpParPrtNn_Click(object sender, EventArgs e)
         {
-            Seleziona_Tutti(clsPrt, false);
+            Seleziona_Tutti(clbPrt, false);
         }
 
         private void btn_folder_backup_Click(object sender, EventArgs e)
